@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using SquashGenerics;
+using UnityEngine;
+
+namespace SquashBot
+{
+    /// <summary>
+    /// Short get-ready pose held for about 0.6 seconds before switching to DEFEND.
+    /// </summary>
+    public class BotDefendReady : BotReady
+    {
+        private bool exitToDefend;
+        public BotDefendReady(PlayerController playerController)
+            : base(playerController)
+        {
+            ID = BotActions.DEFEND_READY;
+        }
+
+        public override void enter()
+        {
+            base.enter();
+
+            exitToDefend = false;
+            // The coroutine runs on the player controller, so it keeps ticking even after this
+            // state exits; re-entering resets the flag but starts another countdown.
+            playerController.StartCoroutine(Countdown());
+        }
+
+        public override Enum checkTransitions()
+        {
+            Enum enumeration = base.checkTransitions();
+            if (!enumeration.Equals(ID))
+            {
+                return enumeration;
+            }
+            if (exitToDefend)
+            {
+                return BotActions.DEFEND;
+            }
+            return ID;
+        }
+
+        protected override void setAnimationParams(Animator AnimatorComponent)
+        {
+            AnimatorComponent.SetBool("GetReady", true);
+        }
+
+        protected override void resetAnimationParams(Animator AnimatorComponent)
+        {
+            AnimatorComponent.SetBool("GetReady", false);
+        }
+
+        IEnumerator Countdown()
+        {
+            float timer = 0.6f;
+            // Loops while timer >= 0, so the wait lasts slightly over 0.6 s, one extra frame at
+            // most.
+            while (timer >= 0)
+            {
+                yield return 0;
+                timer -= Time.deltaTime;
+            }
+            exitToDefend = true;
+        }
+    }
+}

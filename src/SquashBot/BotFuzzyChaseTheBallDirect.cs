@@ -1,0 +1,28 @@
+using UnityEngine;
+using SquashAICommon;
+using SquashGenerics;
+using AssemblyCSharp;
+using SquashGame;
+using System.Runtime.CompilerServices;
+using ShotTypes;
+
+namespace SquashBot
+{
+    /// <summary>
+    /// Bot direct chase; triggerability passes through unchanged, and enter only runs the base
+    /// behaviour.
+    /// </summary>
+    public class BotFuzzyChaseTheBallDirect : FuzzyChaseTheBallDirect
+    {
+        public BotFuzzyChaseTheBallDirect(PlayerController playerController, bool IsTriggerable)
+            : base(playerController , IsTriggerable)
+        {
+        }
+
+        public override void enter()
+        {
+            base.enter();
+
+        }
+    }
+}

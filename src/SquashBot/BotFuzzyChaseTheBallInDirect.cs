@@ -1,0 +1,27 @@
+using UnityEngine;
+using SquashAICommon;
+using SquashGenerics;
+using AssemblyCSharp;
+using SquashGame;
+using System.Runtime.CompilerServices;
+using ShotTypes;
+
+namespace SquashBot
+{
+    public class BotFuzzyChaseTheBallInDirect : FuzzyChaseTheBallInDirect
+    {
+        /// <summary>
+        /// Always built non-triggerable, unlike the direct chase, which lets the caller choose.
+        /// </summary>
+        public BotFuzzyChaseTheBallInDirect(PlayerController playerController)
+            : base(playerController , false)
+        {
+        }
+
+        public override void enter()
+        {
+            base.enter();
+
+        }
+    }
+}
