@@ -185,12 +185,23 @@ public class BotController : PlayerController
 
 
     /// <summary>
+    /// The human's court position (x, z), the point its current chase runs to, and that run's
+    /// velocity.
+    /// </summary>
+    public override void GetOpponentInfo(ref Vector2 opponentPos, ref Vector2 opponentInterceptPos, ref Vector2 v)
+    {
+        opponentPos.Set(PlayersParams.Instance.HumanKinematicRigidBody.position.x, PlayersParams.Instance.HumanKinematicRigidBody.position.z);
+        opponentInterceptPos = PlayersParams.Instance.HumanInterceptionPoint;
+        v = PlayersParams.Instance.HumanRunVelocity;
+    }
+
+    /// <summary>
     /// Returns the BotActions value the FSM uses to pick the chase state.
     /// </summary>
     public override Enum initChase()
     {
 
-        chaseInitializer.init(this, timeToFloorBounce);
+        chaseInitializer.init(this, timeToFloorBounce, ChaseInitializer.BallChaseBehaviour.NOT_DETERMINED, true);
 
         switch (chaseInitializer.currentBallChaseBehaviour)
         {

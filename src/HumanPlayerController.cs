@@ -4,10 +4,8 @@ using UnityEngine;
 using SquashAICommon;
 using UnityEngine.UI;
 using SquashGenerics;
-using SquashAIPlayer;
 using SquashUtils;
 using SquashEvents;
-using SquashBotPlayer;
 using SquashHumanPlayer;
 
 /// <summary>
@@ -303,6 +301,17 @@ public class HumanPlayerController : PlayerController
             default:
                 return HumanActions.CHASE_THE_BALL_DIRECT;
         }
+    }
+
+    /// <summary>
+    /// The bot's court position (x, z), the point its current chase runs to, and that run's
+    /// velocity.
+    /// </summary>
+    public override void GetOpponentInfo(ref Vector2 opponentPos, ref Vector2 opponentInterceptPos, ref Vector2 v)
+    {
+        opponentPos.Set(PlayersParams.Instance.BotKinematicRigidBody.position.x, PlayersParams.Instance.BotKinematicRigidBody.position.z);
+        opponentInterceptPos = PlayersParams.Instance.BotInterceptionPoint;
+        v = PlayersParams.Instance.BotRunVelocity;
     }
 
    

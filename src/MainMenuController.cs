@@ -5,7 +5,6 @@ using SquashUtils;
 using SquashGenerics;
 using SquashAICommon;
 using SquashEvents;
-using SquashBotPlayer;
 using SquashHumanPlayer;
 
 

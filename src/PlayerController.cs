@@ -4,7 +4,6 @@ using SquashAICommon;
 using UnityEngine;
 using SquashGenerics;
 using SquashUtils;
-using SquashBotPlayer;
 using SquashHumanPlayer;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using SquashAICommon;
-using Extension;
 using SquashEvents;
 using SquashGenerics;
 using UnityEngine.Advertisements;

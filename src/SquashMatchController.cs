@@ -620,6 +620,28 @@ public class SquashMatchController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The game-over reward button; the button hides at once so the ad can't be requested twice.
+	/// </summary>
+	public void ShowRewardedAd()
+	{
+		RewardUI.SetActive(false);
+		ShowOptions options = new ShowOptions();
+		options.resultCallback = HandleShowResult;
+		Advertisement.Show("rewardedVideo", options);
+	}
+
+	/// <summary>
+	/// Only a finished view pays out, through the GameOver state.
+	/// </summary>
+	void HandleShowResult(ShowResult result)
+	{
+		if(result == ShowResult.Finished)
+		{
+			EventRouter.Instance.Raise(new Rewarded_Ad_Complete());
+		}
+	}
+
 	public void PauseCamera()
 	{
 		mainCameraScript.enabled	=	false;

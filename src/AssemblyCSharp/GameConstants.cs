@@ -129,7 +129,8 @@ namespace AssemblyCSharp
         public const float PowerIncrement = 0.7f;
         public const float SafeDistance = 1;
         public const float TimeToRestartRally = 2.5f;
-		public const int TotalPlayers = 16;
+		public const int TOTAL_CHARACTERS = 16;
+		public enum MenuType { MAIN_MENU = 0, PLAYER_SELECTION = 1 }
 		public const float MainMenuScreenCamFOV = 70f;
         public const float PlayerSelectionScreenCamFOV = 40f; 
 		/// <summary>

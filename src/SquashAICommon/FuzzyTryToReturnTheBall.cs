@@ -42,7 +42,7 @@ namespace SquashAICommon
 			this.lookAtBall = false;
 
 			//-------------------------------- Wait for the ball to hit the front wall if chasing it there else perform the return state immediately
-			if(playerController.CurrentPlayer_BallChaseStrategy == PlayerController.PlayerBallChaseStrategy.IS_ChaseBall_FrontWall)
+			if(playerController.CurrentPlayer_BallChaseStrategy == PlayerController.BallChaseStrategy.DEFAULT)
 			{
 				EventRouter.Instance.AddListener<Ball_Hit_FrontWall>(onCanTryToReturnTheBall);
 			}else
@@ -243,7 +243,7 @@ namespace SquashAICommon
 
 			// Mirrors the condition in enter, so the strategy must not change in between or the
 			// listener stays registered.
-			if(playerController.CurrentPlayer_BallChaseStrategy == PlayerController.PlayerBallChaseStrategy.IS_ChaseBall_FrontWall)
+			if(playerController.CurrentPlayer_BallChaseStrategy == PlayerController.BallChaseStrategy.DEFAULT)
 			{
 				EventRouter.Instance.RemoveListener<Ball_Hit_FrontWall>(onCanTryToReturnTheBall);
 			}

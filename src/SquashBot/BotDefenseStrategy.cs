@@ -3,9 +3,7 @@ using UnityEngine;
 using SquashAICommon;
 using SquashGenerics;
 using AssemblyCSharp;
-using SquashGame;
 using System.Runtime.CompilerServices;
-using ShotTypes;
 
 
 namespace SquashBot

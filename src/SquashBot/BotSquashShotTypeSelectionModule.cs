@@ -208,7 +208,7 @@ namespace SquashBot {
 
 
 			//Bot energy
-			FuzzyVariable botEnergy = createFLV((Enum)BotSquashShotZDirectionSelectionInputFLVs.BOT_ENERGY);
+			FuzzyVariable botEnergy = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.BOT_ENERGY);
 			
 			ENERGY_LOW = botEnergy.AddLeftShoulderSet    ((Enum)ENERGY.LOW, 
 			                                    0, 25, 50

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: not Unity, only the members the game's scripts call.
+namespace UnityEngine
+{
+    public class RectOffset
+    {
+        public int right { get; set; }
+    }
+}
