@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+using AssemblyCSharp;
+using SquashAICommon;
+using SquashBot;
+using SquashEvents;
+using SquashGenerics;
+using Example;
+
+// Arrive steering, each player's view of its opponent through PlayersParams, and the bot's chase of a human return.
+public class PlayersTests
+{
+    // Runs an Arrive from FixedUpdate, as the chases do; keeps the arrival time and the longest step.
+    class ArriveRunner : MonoBehaviour
+    {
+        public Arrive arrive = new Arrive();
+        public float arrivedAt = -1f, longestStep;
+
+        void FixedUpdate()
+        {
+            Rigidbody body = GetComponent<Rigidbody>();
+            Vector3 before = body.position;
+            bool arrived = arrive.Execute(body);
+            longestStep = Math.Max(longestStep, (body.position - before).magnitude);
+            if (arrived && arrivedAt < 0f) arrivedAt = Time.time;
+        }
+    }
+
+    static ArriveRunner Run(Vector3 from, Vector2 target, float timeToReach, float maxSpeed, float seconds)
+    {
+        Engine.Reset();
+        GameObject player = new GameObject("Player");
+        player.AddComponent<Rigidbody>().position = from;
+        ArriveRunner runner = player.AddComponent<ArriveRunner>();
+        runner.arrive.Setup(from, target, timeToReach, maxSpeed);
+        Engine.Run(seconds);
+        return runner;
+    }
+
+    [Fact]
+    public void ArriveReachesTheTargetInTheTimeGivenAndStaysThere()
+    {
+        Vector3 from = new Vector3(1f, 0.3f, -8f);
+        ArriveRunner runner = Run(from, new Vector2(4f, -3f), 1.5f, 8f, 3f);
+        Assert.InRange(runner.arrivedAt, 1.5f - 0.021f, 1.5f + 0.021f);
+        Assert.Equal(new Vector3(4f, 0.3f, -3f), runner.GetComponent<Rigidbody>().position);
+        Assert.Equal(Vector3.zero, runner.arrive.currentRunV);
+        Assert.True(runner.arrive.Execute(runner.GetComponent<Rigidbody>()));
+    }
+
+    [Fact]
+    public void ArriveNeverRunsFasterThanItsCapAndArrivesLate()
+    {
+        // 10 m in 1 s asked, 4 m/s allowed: 2.5 s at the cap.
+        ArriveRunner runner = Run(new Vector3(1f, 0f, -9f), new Vector2(1f, 1f), 1f, 4f, 4f);
+        Assert.True(runner.longestStep <= 4f * 0.02f + 1e-4f);
+        Assert.InRange(runner.arrivedAt, 2.5f - 0.021f, 2.5f + 0.021f);
+        Assert.Equal(new Vector3(1f, 0f, 1f), runner.GetComponent<Rigidbody>().position);
+    }
+
+    // The match scene of the example, with every singleton fresh and a fixed random seed.
+    static void LoadMatch(bool botServes)
+    {
+        Engine.Reset();
+        EventRouter.Instance.Reset();
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "players-tests-" + Guid.NewGuid() + ".txt");
+        Advertisement.SetTestAd(false, ShowResult.Failed);
+        foreach (Type t in new[] { typeof(SquashMatchParams), typeof(MatchScoreController), typeof(ControlSettings), typeof(GameData),
+                                   typeof(GameDifficultySettings), typeof(SequentialPredictionController), typeof(PlayersParams) })
+            t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        UnityEngine.Random.InitState(1);
+        Scenes.Register();
+        SquashMatchParams.Instance.setBotToServeAtMatchStart(botServes);
+        Engine.LoadScene(Scenes.GameScene);
+    }
+
+    static T Find<T>() where T : Component
+    {
+        foreach (GameObject go in Engine.Objects)
+            if (go.GetComponent<T>() != null) return go.GetComponent<T>();
+        return null;
+    }
+
+    [Fact]
+    public void EachPlayerSeesItsOpponentsPositionInterceptionPointAndRunVelocity()
+    {
+        LoadMatch(false);
+        Engine.Frame();
+        PlayersParams players = PlayersParams.Instance;
+        players.setPlayerPositions(new Vector3(2f, 0f, -6.5f), new Vector3(4.4f, 0f, -8.5f));
+        players.setCurrentBotInterceptionPoint(new Vector2(3f, -4.5f));
+        players.setCurrentBotInterceptionTime(0.5f);
+        players.setCurrentHumanInterceptionPoint(new Vector2(5.4f, -6.5f));
+        players.setCurrentHumanInterceptionTime(2f);
+
+        Vector2 pos = Vector2.zero, intercept = Vector2.zero, v = Vector2.zero;
+        Find<BotController>().GetOpponentInfo(ref pos, ref intercept, ref v);
+        Assert.Equal(new Vector2(4.4f, -8.5f), pos);
+        Assert.Equal(new Vector2(5.4f, -6.5f), intercept);
+        Assert.Equal(new Vector2(0.5f, 1f), v);
+        Find<HumanPlayerController>().GetOpponentInfo(ref pos, ref intercept, ref v);
+        Assert.Equal(new Vector2(2f, -6.5f), pos);
+        Assert.Equal(new Vector2(3f, -4.5f), intercept);
+        Assert.Equal(new Vector2(2f, 4f), v);
+    }
+
+    static Enum BotState(BotController bot)
+    {
+        object machine = typeof(BotController).GetField("BotFSM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bot);
+        FieldInfo current = machine.GetType().BaseType.GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((IState)current.GetValue(machine)).getID();
+    }
+
+    [Fact]
+    public void HumanReturnInARallySendsTheBotFromDefenceIntoAChase()
+    {
+        LoadMatch(true);
+        BotController bot = Find<BotController>();
+        Enum stateAtReturn = null;
+        EventRouter.Instance.AddListener<Human_Returned_Ball>(e => { if (!e.bServe && stateAtReturn == null) stateAtReturn = BotState(bot); });
+        Commands commands = new Commands();
+        commands.Execute("wait 1");
+        commands.Execute("tap 100 100");    // the bot serves; the human chases the serve and hits on the swipe
+        for (int i = 0; i < 12 && stateAtReturn == null; i++)
+        {
+            commands.Execute("wait 0.25");
+            commands.Execute("swipe 60");
+        }
+        Assert.Contains(stateAtReturn, new Enum[] { BotActions.DEFEND, BotActions.DEFEND_READY });
+        commands.Execute("wait 0.1");
+        Assert.Contains(BotState(bot), new Enum[] { BotActions.CHASE_THE_BALL_DIRECT, BotActions.CHASE_THE_BALL_INDIRECT });
+    }
+}
