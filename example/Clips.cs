@@ -97,20 +97,22 @@ namespace Example
                     break;
                 case "ObtainHeads":
                 case "ObtainTails":
-                    CoinTossAnimObserver coin = go.GetComponent<CoinTossAnimObserver>();
+                    string face = name == "ObtainHeads" ? "HEADS" : "TAILS";
+                    CoinFace(go).text = "TOSSING";
                     After(CoinTossLength, animator, null, () =>
                     {
-                        CoinFace(go).text = name == "ObtainHeads" ? "HEADS" : "TAILS";
-                        coin.CoinToss_Complete();
+                        CoinFace(go).text = face;
+                        go.GetComponent<CoinTossAnimObserver>().CoinToss_Complete();
                     });
                     break;
                 case "YouAskedForHeads":
                 case "YouAskedForTails":
+                    string call = name == "YouAskedForHeads" ? "HEADS" : "TAILS";
                     After(CoinMoveLength, animator, null, () =>
                     {
-                        bool called = CoinFace(go).text == (name == "YouAskedForHeads" ? "HEADS" : "TAILS");
-                        CoinFace(go).text += (name == "YouAskedForHeads" ? ", YOU CALLED HEADS: " : ", YOU CALLED TAILS: ")
-                            + (called ? "YOU SERVE FIRST" : SquashMatchParams.Instance.BotName.ToUpper() + " SERVES FIRST");
+                        // The coin moves to the toss winner.
+                        Text text = CoinFace(go);
+                        text.text += ", YOU CALLED " + call + ": " + (text.text == call ? "YOU SERVE FIRST" : SquashMatchParams.Instance.BotName.ToUpper() + " SERVES FIRST");
                         go.GetComponent<CoinTossAnimObserver>().CoinMoved_ToTossWinner();
                     });
                     break;

@@ -86,18 +86,15 @@ namespace Example
             Frames((int)Math.Round(seconds / Engine.FrameTime), output);
         }
 
-        // Frames one by one; an exception in a script is reported (once per message) and the loop goes on, as
-        // Unity logs it and goes on with the next frame.
+        // Frames one by one; an exception in a script is reported (once per message), as Unity logs it and goes on.
         void Frames(int count, StringBuilder output)
         {
             HashSet<string> reported = new HashSet<string>();
             for (int i = 0; i < count && !Engine.QuitRequested; i++)
             {
-                try
-                {
-                    Engine.Frame();
-                }
-                catch (Exception e)
+                int seen = Engine.Errors.Count;
+                Engine.Frame();
+                foreach (Exception e in Engine.Errors.GetRange(seen, Engine.Errors.Count - seen))
                 {
                     string where = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
                     string message = "exception: " + e.GetType().Name + ": " + e.Message + " " + where;

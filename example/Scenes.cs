@@ -147,7 +147,7 @@ namespace Example
             menu.GamePadButton = Button("GamePad", menu.SettingsMenu, menu.GamePadControlSelect, "GAMEPAD").transform;
             Button("Back", menu.SettingsMenu, menu.BackFromSettingsMenu);
             menu.CreditsMenu = Panel("CreditsMenu", mainMenuScreen, false);
-            Label("Credits", menu.CreditsMenu, "GAME DESIGN, CODE, ART AND SOUND BY THE SQUASH TEAM");
+            Label("Credits", menu.CreditsMenu, "CREDITS");
             Button("Back", menu.CreditsMenu, menu.BackFromCreditsMenu);
 
             // Selection: character selection, then (same object tree) stadium selection once the camera has moved.

@@ -23,6 +23,8 @@ namespace UnityEngine
 
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
+        // The exceptions thrown by scripts' messages and coroutines, in order.
+        public static readonly List<Exception> Errors = new List<Exception>();
 
         // Every live object of the scene (and those kept by DontDestroyOnLoad); assets are not in it.
         public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
@@ -114,6 +116,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingLevel = null;
             QuitRequested = false;
+            Errors.Clear();
             Application.loadedLevelName = null;
             Resources.Clear();
             Animator.ClearListeners();
@@ -227,7 +230,10 @@ namespace UnityEngine
         static void Call(MonoBehaviour mb, string message, Type argType = null, object arg = null)
         {
             MethodInfo method = FindMessage(mb.GetType(), message, argType);
-            if (method != null) method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, argType == null ? null : new object[] { arg }, null);
+            if (method == null) return;
+            // As Unity does, a script's exception is logged (here kept in Errors) and the frame goes on.
+            try { method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, argType == null ? null : new object[] { arg }, null); }
+            catch (Exception e) { Errors.Add(e); }
         }
 
         static MethodInfo FindMessage(Type type, string message, Type argType)
@@ -268,7 +274,8 @@ namespace UnityEngine
             {
                 if (c.done || c.frame >= Time.frameCount) continue;
                 c.frame = Time.frameCount;
-                if (!c.routine.MoveNext()) c.done = true;
+                try { if (!c.routine.MoveNext()) c.done = true; }
+                catch (Exception e) { Errors.Add(e); c.done = true; }
             }
             coroutines.RemoveAll(c => c.done);
         }
