@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using Xunit;
 using AssemblyCSharp;
 using SquashAICommon;
@@ -10,6 +7,7 @@ using SquashBot;
 using SquashEvents;
 using SquashGenerics;
 using Example;
+using Squash.Tests;
 
 // Arrive steering, each player's view of its opponent through PlayersParams, and the bot's chase of a human return.
 public class PlayersTests
@@ -65,24 +63,9 @@ public class PlayersTests
     // The match scene of the example, with every singleton fresh and a fixed random seed.
     static void LoadMatch(bool botServes)
     {
-        Engine.Reset();
-        EventRouter.Instance.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "players-tests-" + Guid.NewGuid() + ".txt");
-        Advertisement.SetTestAd(false, ShowResult.Failed);
-        foreach (Type t in new[] { typeof(SquashMatchParams), typeof(MatchScoreController), typeof(ControlSettings), typeof(GameData),
-                                   typeof(GameDifficultySettings), typeof(SequentialPredictionController), typeof(PlayersParams) })
-            t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        UnityEngine.Random.InitState(1);
-        Scenes.Register();
+        TestScene.Clean();
         SquashMatchParams.Instance.setBotToServeAtMatchStart(botServes);
         Engine.LoadScene(Scenes.GameScene);
-    }
-
-    static T Find<T>() where T : Component
-    {
-        foreach (GameObject go in Engine.Objects)
-            if (go.GetComponent<T>() != null) return go.GetComponent<T>();
-        return null;
     }
 
     [Fact]
@@ -98,30 +81,23 @@ public class PlayersTests
         players.setCurrentHumanInterceptionTime(2f);
 
         Vector2 pos = Vector2.zero, intercept = Vector2.zero, v = Vector2.zero;
-        Find<BotController>().GetOpponentInfo(ref pos, ref intercept, ref v);
+        TestScene.Find<BotController>().GetOpponentInfo(ref pos, ref intercept, ref v);
         Assert.Equal(new Vector2(4.4f, -8.5f), pos);
         Assert.Equal(new Vector2(5.4f, -6.5f), intercept);
         Assert.Equal(new Vector2(0.5f, 1f), v);
-        Find<HumanPlayerController>().GetOpponentInfo(ref pos, ref intercept, ref v);
+        TestScene.Find<HumanPlayerController>().GetOpponentInfo(ref pos, ref intercept, ref v);
         Assert.Equal(new Vector2(2f, -6.5f), pos);
         Assert.Equal(new Vector2(3f, -4.5f), intercept);
         Assert.Equal(new Vector2(2f, 4f), v);
-    }
-
-    static Enum BotState(BotController bot)
-    {
-        object machine = typeof(BotController).GetField("BotFSM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bot);
-        FieldInfo current = machine.GetType().BaseType.GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance);
-        return ((IState)current.GetValue(machine)).getID();
     }
 
     [Fact]
     public void HumanReturnInARallySendsTheBotFromDefenceIntoAChase()
     {
         LoadMatch(true);
-        BotController bot = Find<BotController>();
+        BotController bot = TestScene.Find<BotController>();
         Enum stateAtReturn = null;
-        EventRouter.Instance.AddListener<Human_Returned_Ball>(e => { if (!e.bServe && stateAtReturn == null) stateAtReturn = BotState(bot); });
+        EventRouter.Instance.AddListener<Human_Returned_Ball>(e => { if (!e.bServe && stateAtReturn == null) stateAtReturn = TestScene.State(bot, "BotFSM"); });
         Commands commands = new Commands();
         commands.Execute("wait 1");
         commands.Execute("tap 100 100");    // the bot serves; the human chases the serve and hits on the swipe
@@ -132,6 +108,6 @@ public class PlayersTests
         }
         Assert.Contains(stateAtReturn, new Enum[] { BotActions.DEFEND, BotActions.DEFEND_READY });
         commands.Execute("wait 0.1");
-        Assert.Contains(BotState(bot), new Enum[] { BotActions.CHASE_THE_BALL_DIRECT, BotActions.CHASE_THE_BALL_INDIRECT });
+        Assert.Contains(TestScene.State(bot, "BotFSM"), new Enum[] { BotActions.CHASE_THE_BALL_DIRECT, BotActions.CHASE_THE_BALL_INDIRECT });
     }
 }

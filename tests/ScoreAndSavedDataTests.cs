@@ -1,10 +1,6 @@
 using System;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using AssemblyCSharp;
 using Example;
-using SquashGenerics;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -15,31 +11,11 @@ namespace Squash.Tests
     /// Issue 7: point-a-rally scoring with the match point, the game-over awards, Buy on the selection screens with
     /// what is kept across runs, and the rewarded-ad quota.
     /// </summary>
-    public class ScoreAndSavedDataTests : IDisposable
+    public class ScoreAndSavedDataTests
     {
-        readonly string prefsFile = Path.Combine(Path.GetTempPath(), "ruletests1-" + Guid.NewGuid() + ".txt");
-
         public ScoreAndSavedDataTests()
         {
-            Engine.Reset();
-            EventRouter.Instance.Reset();
-            PlayerPrefs.FilePath = prefsFile;
-            Advertisement.SetTestAd(false, ShowResult.Failed);
-            Fresh(typeof(GameData));
-            Fresh(typeof(NormalRewardVideoAdController));
-            SquashMatchParams.Instance.destroy();
-            GameStartupController.Instance.Reset();
-            MatchScoreController.Instance.Reset();
-        }
-
-        public void Dispose()
-        {
-            File.Delete(prefsFile);
-        }
-
-        static void Fresh(Type singleton)
-        {
-            singleton.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            TestScene.Clean();
         }
 
         static MatchScoreController Play(int humanWins, int botWins)
@@ -101,27 +77,21 @@ namespace Squash.Tests
                 new[] { score.GetStarsToBeAwarded(), score.GetPointsToBeAwarded(), score.GetExtraPointsToBeAwarded(), score.GetBonusToBeAwarded() });
         }
 
-        static T Find<T>() where T : Component
-        {
-            return Engine.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
-        }
-
         /// <summary>
         /// Loads the example's menu scene and opens the selection screen as the main menu's fade does.
         /// </summary>
         static PlayerSelectionController OpenSelectionScreen()
         {
-            Scenes.Register();
             Engine.LoadScene(Scenes.GameStartup);
-            Find<MainMenuController>().SelectionScreen.SetActive(true);
-            return Find<PlayerSelectionController>();
+            TestScene.Find<MainMenuController>().SelectionScreen.SetActive(true);
+            return TestScene.Find<PlayerSelectionController>();
         }
 
         [Fact]
         public void BuyRefusesWhatThePointsCannotPayTakesThePriceAndTheUnlocksAreKeptAcrossRuns()
         {
             PlayerSelectionController players = OpenSelectionScreen();
-            StadiumSelectionController stadiums = Find<StadiumSelectionController>();
+            StadiumSelectionController stadiums = TestScene.Find<StadiumSelectionController>();
             GameData data = GameData.Instance;
             Assert.False(data.isPlayerLocked(0));
             Assert.False(data.isStadiumLocked(0));
@@ -150,7 +120,7 @@ namespace Squash.Tests
             Assert.Equal(0, data.HumanPlayerScore);
 
             data.Save(70);
-            Fresh(typeof(GameData));            // the program started anew on the same saved file
+            TestScene.Fresh(typeof(GameData));  // the program started anew on the same saved file
             Assert.Equal(70, GameData.Instance.HumanPlayerScore);
             Assert.False(GameData.Instance.isPlayerLocked(4));
             Assert.False(GameData.Instance.isStadiumLocked(1));
