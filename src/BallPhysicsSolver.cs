@@ -72,8 +72,7 @@ public class BallPhysicsSolver : MonoBehaviour
 
             RaycastHit floorHit, wallHit;
             bool bHitsFloor = Physics.Linecast(start, end, out floorHit, FloorLayerMask);
-            // A wall counts only when the ball moves into it, so a ball leaving the wall it sits on does not meet it again.
-            bool bHitsWall = Physics.Linecast(start, end, out wallHit, WallLayerMask) && Vector3.Dot(end - start, wallHit.normal) < 0.0f;
+            bool bHitsWall = Physics.Linecast(start, end, out wallHit, WallLayerMask);
             if (!bHitsFloor && !bHitsWall) {
                 ballBody.position = end;
                 velocity = endVelocity;

@@ -14,7 +14,7 @@ namespace AssemblyCSharp
     /// </para>
     /// <para>
     /// It sits on an object of the match scene, wired to the HumanPlayer and Bot controllers, so its
-    /// Awake runs before every Start of that scene. destroy() drops the instance; the next match
+    /// Awake runs before every Start of that scene. The instance goes with the scene; the next match
     /// scene brings its own.
     /// </para>
     /// </summary>
@@ -161,7 +161,15 @@ namespace AssemblyCSharp
             return (target - from) / time;
         }
 
+        /// <summary>
+        /// Called as the match is left. The scene still plays its exit fade, which reads the players,
+        /// so the instance is dropped with the scene (OnDestroy), not here.
+        /// </summary>
         public void destroy()
+        {
+        }
+
+        void OnDestroy()
         {
             instance = null;
         }

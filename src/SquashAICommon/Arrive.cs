@@ -17,8 +17,7 @@ namespace SquashAICommon
         private const float ArrivalTolerance = 0.0001f;
 
         /// <summary>
-        /// The run velocity (x, 0, z) in m/s: the planned one after Setup, the one of the last step
-        /// after Execute, zero once arrived.
+        /// The run velocity (x, 0, z) in m/s of the last step, zero once arrived.
         /// </summary>
         public Vector3 currentRunV = Vector3.zero;
 
@@ -34,19 +33,7 @@ namespace SquashAICommon
             this.target = target;
             this.timeLeft = timeToReach;
             this.maxSpeed = maxSpeed;
-
-            Vector2 toTarget = target - new Vector2(startPosition.x, startPosition.z);
-            float distance = toTarget.magnitude;
-            float speed = maxSpeed;
-            if (timeToReach > 0.0f && distance / timeToReach < maxSpeed)
-            {
-                speed = distance / timeToReach;
-            }
             currentRunV = Vector3.zero;
-            if (distance > 0.0f)
-            {
-                currentRunV = new Vector3(toTarget.x, 0.0f, toTarget.y) * (speed / distance);
-            }
         }
 
         /// <summary>
