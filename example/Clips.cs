@@ -185,7 +185,7 @@ namespace Example
         // leaves the clip before its event.
         static void After(float seconds, Animator animator, string parameter, Action clipEvent)
         {
-            Engine.Schedule(seconds, Guarded(animator, parameter, clipEvent));
+            Player().AddScaled(seconds, Guarded(animator, parameter, clipEvent));
         }
 
         // The characters' Animators animate with the physics (kinematic bodies, root motion): their events come in
@@ -211,7 +211,7 @@ namespace Example
             Player().AddUnscaled(seconds, clipEvent);
         }
 
-        static ClipPlayer Player()
+        internal static ClipPlayer Player()
         {
             if (player == null)
             {
@@ -237,7 +237,7 @@ namespace Example
 
         void OnEnable()
         {
-            Engine.Schedule(length, () =>
+            Clips.Player().AddScaled(length, () =>
             {
                 if (this != null && gameObject.activeInHierarchy) clipEvent();
             });
@@ -245,14 +245,20 @@ namespace Example
     }
 
     /// <summary>
-    /// Plays the clips that Engine.Schedule cannot: those of the characters, whose events come in the fixed step, and
+    /// Plays the clips: on game (scaled) time; those of the characters, whose events come in the fixed step; and
     /// the faders', on unscaled time (counted in rendered frames, which go on while Time.timeScale is 0).
     /// </summary>
     public class ClipPlayer : MonoBehaviour
     {
+        readonly List<KeyValuePair<float, Action>> scaled = new List<KeyValuePair<float, Action>>();
         readonly List<KeyValuePair<float, Action>> inFixedStep = new List<KeyValuePair<float, Action>>();
         readonly List<KeyValuePair<float, Action>> unscaled = new List<KeyValuePair<float, Action>>();
         float unscaledNow;
+
+        public void AddScaled(float seconds, Action clipEvent)
+        {
+            scaled.Add(new KeyValuePair<float, Action>(Time.time + seconds, clipEvent));
+        }
 
         public void AddFixed(float seconds, Action clipEvent)
         {
@@ -273,6 +279,7 @@ namespace Example
         {
             unscaledNow += Engine.FrameTime;
             Fire(unscaled, unscaledNow);
+            Fire(scaled, Time.time);
         }
 
         static void Fire(List<KeyValuePair<float, Action>> clips, float now)

@@ -6,17 +6,14 @@ namespace Example
     /// <summary>
     /// The start: does what the Unity player does for the game. Registers the scenes, loads the logo scene, then
     /// reads commands from standard input, one a line, runs the frames they ask for and prints what they print.
-    /// A file piped in is echoed line by line, so the output reads as a session.
-    /// Optional argument: --seed N (random seed, default 1, so a piped session plays the same each time).
+    /// A file piped in is echoed line by line, so the output reads as a session. The random seed is fixed, so a piped
+    /// session plays the same each time.
     /// </summary>
     public static class Program
     {
         public static void Main(string[] args)
         {
-            int seed = 1;
-            for (int i = 0; i + 1 < args.Length; i++)
-                if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
-            UnityEngine.Random.InitState(seed);
+            UnityEngine.Random.InitState(1);
 
             Scenes.Register();
             Engine.LoadScene(Scenes.Logo);

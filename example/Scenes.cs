@@ -274,20 +274,7 @@ namespace Example
             GameObject cam = Camera("Main Camera");
             cam.AddComponent<ThirdPersonCamera>().Ball = ballBody;
 
-            // The court: the floor plane (taps, floor bounces), the four walls (bounces, the predictor's look-ahead).
-            GameObject floor = New("Floor", null);
-            floor.layer = FloorLayer;
-            floor.transform.position = new Vector3(GameConstants.CourtCenterX, -0.5f, -GameConstants.CourtLength / 2f);
-            floor.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
-            floor.AddComponent<AudioSource>();
-            floor.AddComponent<BouncyFloorPhysicsSolver>().Ball = ball;
-            GameObject walls = New("Walls", null);
-            walls.AddComponent<AudioSource>();
-            walls.AddComponent<BouncyWallPhysicsSolver>().Ball = ball;
-            Wall("FrontWall", walls, new Vector3(GameConstants.CourtCenterX, 0f, 0.5f), new Vector3(1000f, 1000f, 1f));
-            Wall("BackWall", walls, new Vector3(GameConstants.CourtCenterX, 0f, -GameConstants.CourtLength - 0.5f), new Vector3(1000f, 1000f, 1f));
-            Wall("SideWall1", walls, new Vector3(-0.5f, 0f, -GameConstants.CourtLength / 2f), new Vector3(1f, 1000f, 1000f));
-            Wall("SideWall2", walls, new Vector3(GameConstants.CourtWidth + 0.5f, 0f, -GameConstants.CourtLength / 2f), new Vector3(1f, 1000f, 1000f));
+            Court(ball);
             New("PlayerReturnVolume", null).AddComponent<SquashPlayerCanTryToReturnDetector>();
             GameObject bouncePoint = New("BouncePointIndicator", null);
             bouncePoint.AddComponent<BouncePointPredictor>();
@@ -407,6 +394,27 @@ namespace Example
             GameObject botBody = Volume("BodyVolume", botObject, BodyLayer, 0.6f);
             botBody.AddComponent<BotBoundingVolumeBallCollisionDetector>().Ball = ball;
             match.BotCollisionVolume = botBody.GetComponent<MeshCollider>();
+        }
+
+        /// <summary>
+        /// The court: the floor plane (taps, floor bounces; top at y = 0) and the four walls (bounces, the predictor's
+        /// look-ahead; inner faces z = 0, z = -CourtLength, x = 0, x = CourtWidth), each with its solver for the ball.
+        /// </summary>
+        public static void Court(GameObject ball)
+        {
+            GameObject floor = New("Floor", null);
+            floor.layer = FloorLayer;
+            floor.transform.position = new Vector3(GameConstants.CourtCenterX, -0.5f, -GameConstants.CourtLength / 2f);
+            floor.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+            floor.AddComponent<AudioSource>();
+            floor.AddComponent<BouncyFloorPhysicsSolver>().Ball = ball;
+            GameObject walls = New("Walls", null);
+            walls.AddComponent<AudioSource>();
+            walls.AddComponent<BouncyWallPhysicsSolver>().Ball = ball;
+            Wall("FrontWall", walls, new Vector3(GameConstants.CourtCenterX, 0f, 0.5f), new Vector3(1000f, 1000f, 1f));
+            Wall("BackWall", walls, new Vector3(GameConstants.CourtCenterX, 0f, -GameConstants.CourtLength - 0.5f), new Vector3(1000f, 1000f, 1f));
+            Wall("SideWall1", walls, new Vector3(-0.5f, 0f, -GameConstants.CourtLength / 2f), new Vector3(1f, 1000f, 1000f));
+            Wall("SideWall2", walls, new Vector3(GameConstants.CourtWidth + 0.5f, 0f, -GameConstants.CourtLength / 2f), new Vector3(1f, 1000f, 1000f));
         }
 
         static void Wall(string name, GameObject walls, Vector3 center, Vector3 size)

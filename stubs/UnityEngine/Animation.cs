@@ -19,12 +19,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return Get(name) is bool && (bool)Get(name); }
 
         public void SetInteger(string name, int value) { Set(name, value); }
-        public int GetInteger(string name) { return Get(name) is int ? (int)Get(name) : 0; }
-
-        public void SetFloat(string name, float value) { Set(name, value); }
-        public float GetFloat(string name) { return Get(name) is float ? (float)Get(name) : 0f; }
-
-        public void SetTrigger(string name) { Set(name, true); }
 
         public bool IsInTransition(int layerIndex) { return false; }
 
@@ -52,29 +46,18 @@ namespace UnityEngine
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
     }
 
-    // Legacy clip player: remembers the clip playing until Stop. The host watches Played.
+    // Legacy clip player: nothing plays here. The host watches Played.
     public class Animation : Behaviour
     {
         public static event Action<Animation, string> Played;
 
-        [NonSerialized] bool m_Playing;
-        [NonSerialized] string m_Clip;
-
-        public bool isPlaying { get { return m_Playing; } }
-
-        public bool Play() { return Play(null); }
-
         public bool Play(string animation)
         {
-            m_Playing = true;
-            m_Clip = animation;
             if (Played != null) Played(this, animation);
             return true;
         }
 
-        public void Stop() { m_Playing = false; }
-
-        public bool IsPlaying(string name) { return m_Playing && m_Clip == name; }
+        public void Stop() { }
 
         internal static void ClearListeners() { Played = null; }
     }

@@ -54,12 +54,5 @@ namespace UnityEngine
             shapeCenter = center;
             shapeSize = size;
         }
-
-        public void SetSphere(Vector3 center, float radius)
-        {
-            shapeKind = Sphere;
-            shapeCenter = center;
-            shapeRadius = radius;
-        }
     }
 }

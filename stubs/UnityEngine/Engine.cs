@@ -13,7 +13,6 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<double, Action>> schedules = new List<KeyValuePair<double, Action>>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static int building;
@@ -50,8 +49,8 @@ namespace UnityEngine
             FlushDestroys();
         }
 
-        // One rendered frame: the fixed steps due (with triggers), Start, Update, coroutines, scheduled actions,
-        // OnAnimatorIK, LateUpdate, OnGUI, then destructions and a pending LoadLevel.
+        // One rendered frame: the fixed steps due (with triggers), Start, Update, coroutines, OnAnimatorIK,
+        // LateUpdate, OnGUI, then destructions and a pending LoadLevel.
         public static void Frame()
         {
             try
@@ -70,7 +69,6 @@ namespace UnityEngine
                 RunStarts();
                 Each("Update");
                 RunCoroutines();
-                RunSchedules();
                 // Animators update in scaled time, so no IK pass while the game is paused.
                 foreach (MonoBehaviour mb in Time.timeScale > 0f ? Behaviours() : new List<MonoBehaviour>())
                 {
@@ -100,19 +98,12 @@ namespace UnityEngine
             for (double t = 0; t < seconds - 1e-6; t += FrameTime) Frame();
         }
 
-        // Runs the action once `delay` seconds of game (scaled) time have passed, after the frame's coroutines.
-        public static void Schedule(float delay, Action action)
-        {
-            schedules.Add(new KeyValuePair<double, Action>(Time.current + delay, action));
-        }
-
-        // For tests: drops every object (without messages), assets, listeners, schedules, input and time.
+        // For tests: drops every object (without messages), assets, listeners, input and time.
         public static void Reset()
         {
             foreach (GameObject go in objects) Drop(go);
             objects.Clear();
             coroutines.Clear();
-            schedules.Clear();
             pendingDestroy.Clear();
             pendingLevel = null;
             QuitRequested = false;
@@ -278,20 +269,6 @@ namespace UnityEngine
                 catch (Exception e) { Errors.Add(e); c.done = true; }
             }
             coroutines.RemoveAll(c => c.done);
-        }
-
-        static void RunSchedules()
-        {
-            while (true)
-            {
-                int next = -1;
-                for (int i = 0; i < schedules.Count; i++)
-                    if (schedules[i].Key <= Time.now + 1e-9 && (next < 0 || schedules[i].Key < schedules[next].Key)) next = i;
-                if (next < 0) return;
-                Action action = schedules[next].Value;
-                schedules.RemoveAt(next);
-                action();
-            }
         }
 
         internal static void Destroy(Object obj)

@@ -6,14 +6,13 @@ namespace UnityEngine
     // Set by the host between frames; the down/up edges last for the next frame.
     public static class Input
     {
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] down = new bool[3], up = new bool[3];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
-        public static bool GetMouseButton(int button) { return held[button]; }
 
         public static float GetAxis(string axisName)
         {
@@ -23,17 +22,9 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
 
-        public static void PressMouse(int button)
-        {
-            down[button] = true;
-            held[button] = true;
-        }
+        public static void PressMouse(int button) { down[button] = true; }
 
-        public static void ReleaseMouse(int button)
-        {
-            up[button] = true;
-            held[button] = false;
-        }
+        public static void ReleaseMouse(int button) { up[button] = true; }
 
         // Kept until changed.
         public static void SetAxis(string name, float value) { axes[name] = value; }
@@ -46,7 +37,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            for (int i = 0; i < 3; i++) held[i] = false;
             axes.Clear();
             mousePosition = Vector3.zero;
         }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: not Unity, only the members the game's scripts call.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -47,13 +46,6 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject;
             if (original is Component) source = ((Component)(Object)original).gameObject;
-            if (ReferenceEquals(source, null))
-            {
-                Object asset = (Object)original.MemberwiseClone();
-                asset.id = ++lastId;
-                asset.name = original.name + "(Clone)";
-                return (T)asset;
-            }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyObject(source, null, map);
             root.name = source.name + "(Clone)";
@@ -116,31 +108,6 @@ namespace UnityEngine
             }
             if (value is Delegate) return false;
             Type type = value.GetType();
-            if (value is Array)
-            {
-                Array source = (Array)value;
-                Array array = Array.CreateInstance(type.GetElementType(), source.Length);
-                for (int i = 0; i < source.Length; i++)
-                {
-                    object item;
-                    CopyValue(source.GetValue(i), standIn, map, out item);
-                    array.SetValue(item, i);
-                }
-                copy = array;
-                return true;
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (object element in (IList)value)
-                {
-                    object item;
-                    CopyValue(element, standIn, map, out item);
-                    list.Add(item);
-                }
-                copy = list;
-                return true;
-            }
             if (!standIn && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
             {
                 copy = Activator.CreateInstance(type, true);

@@ -15,10 +15,8 @@ namespace UnityEngine
             m_Direction = direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+        public Vector3 origin { get { return m_Origin; } }
+        public Vector3 direction { get { return m_Direction; } }
     }
 
     public struct RaycastHit
@@ -33,12 +31,8 @@ namespace UnityEngine
     // Queries against the enabled colliders of active objects, and the trigger messages of each fixed step.
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
         // A collider moving farther than this in one fixed step was put there, not moved: its path is not swept.
         const float TeleportDistance = 1.5f;
-
-        public static bool queriesHitTriggers { get; set; } = true;
 
         static readonly bool[,] ignoredLayers = new bool[32, 32];
         static readonly HashSet<long> contacts = new HashSet<long>();
@@ -66,7 +60,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float distance;
                 Vector3 normal;
                 if (Cast(ShapeOf(c), origin, d, out distance, out normal) && distance <= maxDistance && (!found || distance < hitInfo.distance))
@@ -292,7 +286,6 @@ namespace UnityEngine
         {
             contacts.Clear();
             Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
-            queriesHitTriggers = true;
         }
     }
 }

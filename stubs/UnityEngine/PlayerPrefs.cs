@@ -5,11 +5,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-    // Values live in a text file, one "key<TAB>type<TAB>value" a line; every change is written at once.
+    // Values (the game keeps ints only) live in a text file, one "key<TAB>value" a line; every change is written at once.
     public static class PlayerPrefs
     {
         static string filePath = "PlayerPrefs.txt";
-        static Dictionary<string, object> values;
+        static Dictionary<string, int> values;
 
         public static string FilePath
         {
@@ -17,23 +17,19 @@ namespace UnityEngine
             set { filePath = value; values = null; }
         }
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (values == null)
                 {
-                    values = new Dictionary<string, object>();
+                    values = new Dictionary<string, int>();
                     if (File.Exists(filePath))
                     {
                         foreach (string line in File.ReadAllLines(filePath))
                         {
                             string[] parts = line.Split('\t');
-                            if (parts.Length < 3) continue;
-                            string text = string.Join("\t", parts, 2, parts.Length - 2);
-                            if (parts[1] == "int") values[parts[0]] = int.Parse(text, CultureInfo.InvariantCulture);
-                            else if (parts[1] == "float") values[parts[0]] = float.Parse(text, CultureInfo.InvariantCulture);
-                            else values[parts[0]] = text;
+                            values[parts[0]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -41,43 +37,23 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, object value)
+        public static void SetInt(string key, int value)
         {
             Values[key] = value;
             Save();
         }
 
-        static T Get<T>(string key, T defaultValue)
+        public static int GetInt(string key, int defaultValue = 0)
         {
-            object value;
-            return Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
-        }
-
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
-
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
+            int value;
+            return Values.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void Save()
         {
             List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, object> entry in Values)
-            {
-                string type = entry.Value is int ? "int" : (entry.Value is float ? "float" : "string");
-                string text = entry.Value is float ? ((float)entry.Value).ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(entry.Value, CultureInfo.InvariantCulture);
-                lines.Add(entry.Key + "\t" + type + "\t" + text);
-            }
+            foreach (KeyValuePair<string, int> entry in Values)
+                lines.Add(entry.Key + "\t" + entry.Value.ToString(CultureInfo.InvariantCulture));
             File.WriteAllLines(filePath, lines);
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: not Unity, only the members the game's scripts call. Nothing is drawn.
-using System;
 
 namespace UnityEngine
 {
@@ -18,24 +17,7 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        Mesh m_Mesh;
-        [NonSerialized] bool m_Own;
-
-        // As in Unity, the first read gives this filter its own copy of a shared mesh.
-        public Mesh mesh
-        {
-            get
-            {
-                if (!m_Own && m_Mesh != null) m_Mesh = Object.Instantiate(m_Mesh);
-                m_Own = true;
-                return m_Mesh;
-            }
-            set
-            {
-                m_Mesh = value;
-                m_Own = true;
-            }
-        }
+        public Mesh mesh { get; set; }
     }
 
     public class ParticleSystem : Component

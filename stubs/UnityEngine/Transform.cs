@@ -34,11 +34,9 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -57,16 +55,6 @@ namespace UnityEngine
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
-        }
-
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
@@ -81,7 +69,6 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             Detach();
             SetParentRaw(parent);
-            if (parent != null && parent.gameObject.isAsset) Engine.MakeAsset(gameObject);
             if (worldPositionStays)
             {
                 position = pos;

@@ -23,15 +23,6 @@ namespace UnityEngine
                     default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
                 }
             }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
         }
 
         public void Set(float newX, float newY) { x = newX; y = newY; }
