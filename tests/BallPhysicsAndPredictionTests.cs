@@ -7,12 +7,12 @@ using SquashEvents;
 using SquashGenerics;
 using SquashUtils;
 
-// The ball flown by BallPhysicsSolver on a court of slabs, the events it raises, the look-ahead the AI predicts with,
+// The ball flown by BallPhysicsSolver on the example's court, the events it raises, the look-ahead the AI predicts with,
 // and the human's anticipated interception point.
 public class BallPhysicsAndPredictionTests
 {
-    // Floor top at y = 0 (layer 10) with its solver; walls with inner faces z = 0, z = -9.754, x = 0, x = 6.402
-    // (layer 13) and one wall solver. Every event is logged: Wall(normal), Floor, Out, LeftBox, RightBox, Foul.
+    // A ball on the example's court (Scenes.Court: floor top at y = 0, walls with inner faces z = 0, z = -9.754, x = 0,
+    // x = 6.402). Every event is logged: Wall(normal), Floor, Out, LeftBox, RightBox, Foul.
     static BallPhysicsSolver Court(List<string> log)
     {
         Engine.Reset();
@@ -20,17 +20,7 @@ public class BallPhysicsAndPredictionTests
         GameObject ball = new GameObject("SquashBall");
         ball.AddComponent<Rigidbody>();
         BallPhysicsSolver solver = ball.AddComponent<BallPhysicsSolver>();
-        float midZ = -GameConstants.CourtLength / 2f;
-        GameObject floor = Slab(10, new Vector3(3.2f, -0.5f, midZ), new Vector3(100f, 1f, 100f));
-        floor.AddComponent<AudioSource>();
-        floor.AddComponent<BouncyFloorPhysicsSolver>().Ball = ball;
-        GameObject walls = new GameObject("Walls");
-        walls.AddComponent<AudioSource>();
-        walls.AddComponent<BouncyWallPhysicsSolver>().Ball = ball;
-        Slab(13, new Vector3(3.2f, 0f, 0.5f), new Vector3(100f, 100f, 1f));
-        Slab(13, new Vector3(3.2f, 0f, -GameConstants.CourtLength - 0.5f), new Vector3(100f, 100f, 1f));
-        Slab(13, new Vector3(-0.5f, 0f, midZ), new Vector3(1f, 100f, 100f));
-        Slab(13, new Vector3(GameConstants.CourtWidth + 0.5f, 0f, midZ), new Vector3(1f, 100f, 100f));
+        Example.Scenes.Court(ball);
         EventRouter r = EventRouter.Instance;
         r.AddListener<Ball_Hit_Wall>(e => log.Add("Wall" + e.hit.normal));
         r.AddListener<Ball_Hit_Floor>(e => log.Add("Floor"));
@@ -39,15 +29,6 @@ public class BallPhysicsAndPredictionTests
         r.AddListener<BallHitRightBox>(e => log.Add("RightBox"));
         r.AddListener<BallHitFoulRegion>(e => log.Add("Foul"));
         return solver;
-    }
-
-    static GameObject Slab(int layer, Vector3 center, Vector3 size)
-    {
-        GameObject slab = new GameObject("Slab");
-        slab.layer = layer;
-        slab.transform.position = center;
-        slab.AddComponent<BoxCollider>().size = size;
-        return slab;
     }
 
     // As PlayerController.hitTheBall: the ball leaves the racquet at pos with velocity v.

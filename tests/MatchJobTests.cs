@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using AssemblyCSharp;
@@ -25,13 +26,6 @@ namespace Squash.Tests
             Assert.Empty(Engine.Errors.Select(e => e.ToString()));
         }
 
-        static Commands Load(bool botServes)
-        {
-            SquashMatchParams.Instance.setBotToServeAtMatchStart(botServes);
-            Engine.LoadScene(Scenes.GameScene);
-            return new Commands();
-        }
-
         static string Text(Component c)
         {
             return c.GetComponent<Text>().text;
@@ -51,7 +45,7 @@ namespace Squash.Tests
             SquashMatchParams.Instance.setHumanPlayer("Jade");
             SquashMatchParams.Instance.setBot("Roxy");
             SquashMatchParams.Instance.setCurrentStadium(3);
-            Load(false).Execute("wait 0.1");
+            TestScene.Load(false).Execute("wait 0.1");
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             PlayersParams players = PlayersParams.Instance;
 
@@ -84,7 +78,7 @@ namespace Squash.Tests
         {
             // Swipe pad: power charged before the tap; a swipe towards the server's own side still serves across.
             TestScene.Clean();
-            Commands c = Load(false);
+            Commands c = TestScene.Load(false);
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             HumanPlayerController human = TestScene.Find<HumanPlayerController>();
             List<string> landed = new List<string>();
@@ -116,7 +110,7 @@ namespace Squash.Tests
             // Gamepad: the stick aims the serve short of the service line, a fault that gives the bot the point.
             TestScene.Clean();
             ControlSettings.Instance.Save(ControlSettings.ControlType.GAMEPAD);
-            c = Load(false);
+            c = TestScene.Load(false);
             c.Execute("wait 0.5");
             c.Execute("tap 100 100");
             c.Execute("stick -0.3 1");
@@ -127,7 +121,7 @@ namespace Squash.Tests
 
             // The bot serves on the human's tap, into the human's (right) box.
             TestScene.Clean();
-            c = Load(true);
+            c = TestScene.Load(true);
             landed = new List<string>();
             EventRouter.Instance.AddListener<BallHitRightBox>(e => landed.Add("right"));
             EventRouter.Instance.AddListener<BallHitLeftBox>(e => landed.Add("left"));
@@ -143,18 +137,26 @@ namespace Squash.Tests
         public void RallyTheHumanChasesByItselfAndHitsAsSwipedTheBotChasesReturnsAndDefendsEnergyIsSpentAndRegained()
         {
             TestScene.Clean(3);
-            Commands c = Load(true);
+            Commands c = TestScene.Load(true);
             HumanPlayerController human = TestScene.Find<HumanPlayerController>();
             BotController bot = TestScene.Find<BotController>();
             PlayersParams players = PlayersParams.Instance;
             List<Vector3> hits = new List<Vector3>();
             float missedBy = -1f, energyAtHit = 0f;
+            Enum botAtReturn = null, botAfterReturn = null;
+            IEnumerator BotStateShortlyAfter()
+            {
+                for (float until = Time.time + 0.1f; Time.time < until; ) yield return null;
+                botAfterReturn = State<BotController>("BotFSM");
+            }
             EventRouter.Instance.AddListener<Human_Returned_Ball>(e =>
             {
                 hits.Add(e.hitVelocity);
                 Vector3 at = players.HumanKinematicRigidBody.position;
                 missedBy = (new Vector2(at.x, at.z) - players.HumanInterceptionPoint).magnitude;
                 energyAtHit = human.InstantEnergy;
+                botAtReturn = State<BotController>("BotFSM");
+                bot.StartCoroutine(BotStateShortlyAfter());
             });
             EventRouter.Instance.AddListener<Bot_Returned_Ball>(e => hits.Add(e.hitVelocity));
             c.Execute("wait 0.5");
@@ -176,7 +178,10 @@ namespace Squash.Tests
             Assert.Equal(3, hits.Count);
             Assert.True(missedBy < 0.01f && hits[1].x > 0f && hits[1].z > 0f);
             Assert.True(humanLowest < 100f && energyAtHit > humanLowest);
-            // The bot chased and returned to the front wall, and now defends while the human chases again.
+            // The human's return sent the bot from defence into a chase; it returned to the front wall, and now defends
+            // while the human chases again.
+            Assert.Contains(botAtReturn, new Enum[] { BotActions.DEFEND, BotActions.DEFEND_READY });
+            Assert.Contains(botAfterReturn, new Enum[] { BotActions.CHASE_THE_BALL_DIRECT, BotActions.CHASE_THE_BALL_INDIRECT });
             Assert.True(hits[2].z > 0f);
             Assert.Contains(State<BotController>("BotFSM"), new Enum[] { BotActions.DEFEND_READY, BotActions.DEFEND });
             Assert.Equal(SquashMatchStates.TURN_OF_HUMAN_IN_RALLY, State<SquashMatchController>("MatchFSM"));
@@ -188,7 +193,7 @@ namespace Squash.Tests
         public void RefereeASecondBounceScoresCallsTheScoreThenAfterTheFadeSwapsTheBoxesAndTheWinnerServes()
         {
             TestScene.Clean();
-            Commands c = Load(true);
+            Commands c = TestScene.Load(true);
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             List<string> called = new List<string>();
             AudioSource.Played += (source, clip) => { if (source == match.AudioSourceRef) called.Add(clip.name); };
@@ -226,7 +231,7 @@ namespace Squash.Tests
             // The human serves with the stick straight at the bot, before the ball reaches the front wall.
             TestScene.Clean();
             ControlSettings.Instance.Save(ControlSettings.ControlType.GAMEPAD);
-            Commands c = Load(false);
+            Commands c = TestScene.Load(false);
             bool hitPlayer = false;
             EventRouter.Instance.AddListener<Ball_Hit_Player>(e => hitPlayer = true);
             c.Execute("wait 0.5");
@@ -245,7 +250,7 @@ namespace Squash.Tests
             TestScene.Clean();
             for (int i = 0; i < 10; i++) MatchScoreController.Instance.HumanWon();
             for (int i = 0; i < 9; i++) MatchScoreController.Instance.HumanLost();
-            c = Load(true);
+            c = TestScene.Load(true);
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             match.HumanScoreIndicator.GetComponent<Text>().text = "10";     // as the screen shows it at 10-9
             List<string> called = new List<string>();
@@ -264,7 +269,7 @@ namespace Squash.Tests
         public void AggressionMeterRaisesTheBotsDifficultyFromTheFirstReturnAndEmptiesWhenTheRallyEnds()
         {
             TestScene.Clean();
-            Commands c = Load(true);            // no points: the first band, from 0 to 100 in 25 s
+            Commands c = TestScene.Load(true);  // no points: the first band, from 0 to 100 in 25 s
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             float servedAt = 0f;
             EventRouter.Instance.AddListener<Bot_Returned_Ball>(e => servedAt = Time.time);
@@ -287,7 +292,7 @@ namespace Squash.Tests
             TestScene.Clean();
             SquashMatchParams.Instance.setHumanPlayer("Jade");
             SquashMatchParams.Instance.setCurrentStadium(2);
-            Commands c = Load(true);
+            Commands c = TestScene.Load(true);
             c.Execute("wait 0.5");
             c.Execute("click HUD/Pause");
             float pausedAt = Time.time;
@@ -318,7 +323,7 @@ namespace Squash.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Contains("MainMenu/StartGame", Commands.VisibleButtons().Select(Commands.ButtonName));
 
-            Load(false).Execute("wait 0.1");
+            TestScene.Load(false).Execute("wait 0.1");
             TestScene.Find<SquashMatchController>().Next();     // the game-over panel's button
             c.Execute("wait 1");
             Assert.Equal(Scenes.GameStartup, Application.loadedLevelName);
@@ -333,7 +338,7 @@ namespace Squash.Tests
             Advertisement.SetTestAd(true, ShowResult.Finished);
             MatchScoreController score = MatchScoreController.Instance;
             for (int i = 0; i < 10; i++) score.HumanWon();
-            Commands c = Load(true);
+            Commands c = TestScene.Load(true);
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             bool won = false;
             EventRouter.Instance.AddListener<Human_Won_Rally>(e => won = true);
@@ -369,7 +374,7 @@ namespace Squash.Tests
         {
             TestScene.Clean();
             ControlSettings.Instance.Save(ControlSettings.ControlType.GAMEPAD);
-            Commands c = Load(true);
+            Commands c = TestScene.Load(true);
             HumanPlayerController human = TestScene.Find<HumanPlayerController>();
             Text fps = TestScene.Find<HUDFPS>().GetComponent<Text>();
             c.Execute("wait 0.6");

@@ -126,19 +126,23 @@ namespace Squash.Tests
         }
 
         [Fact]
-        public void RewardedAdsPayOnBothSelectionScreensUntilTheSessionQuota()
+        public void RewardedAdsPayOnBothSelectionScreensWhenFinishedUntilTheSessionQuota()
         {
-            Advertisement.SetTestAd(true, ShowResult.Finished);
             for (int i = 0; i < GameConstants.MaxNormalVideoAdRewardsPerSession - 2; i++)
                 NormalRewardVideoAdController.Instance.NormalVideoRewardCompleted();           // ads seen earlier in this run
+            Advertisement.SetTestAd(true, ShowResult.Skipped);
             Engine.LoadScene(Scenes.GameStartup);
-            Shows("click MainMenu/StartGame; wait 1; click RewardUI/ShowRewardedAd; wait 1.5", "Points: '150'");
+            Run("click MainMenu/StartGame; wait 1; click RewardUI/ShowRewardedAd; wait 1.5");  // neither paid nor counted
             Assert.DoesNotContain("RewardUI/ShowRewardedAd", Buttons());
-            Shows("click PlayerSelection/Next; wait 2.5; click StadiumRewardUI/ShowRewardedAd; wait 1.5", "Points: '300'");
+            Assert.Equal(0, GameData.Instance.HumanPlayerScore);
+
+            Advertisement.SetTestAd(true, ShowResult.Finished);
+            Shows("click PlayerSelection/Next; wait 2.5; click StadiumRewardUI/ShowRewardedAd; wait 1.5", "Points: '150'");
+            Shows("click StadiumSelection/Back; wait 1; click MainMenu/StartGame; wait 1; click RewardUI/ShowRewardedAd; wait 1.5",
+                "Points: '300'");
             Assert.Equal(300, GameData.Instance.HumanPlayerScore);
 
-            Run("click StadiumSelection/Back; wait 1");
-            ToStadiumSelection();
+            Run("click PlayerSelection/Next; wait 2.5");
             Assert.DoesNotContain("StadiumRewardUI/ShowRewardedAd", Buttons());
             Run("click StadiumSelection/Back; wait 1; click MainMenu/StartGame; wait 1");
             Assert.DoesNotContain("RewardUI/ShowRewardedAd", Buttons());
@@ -171,18 +175,25 @@ namespace Squash.Tests
         }
 
         [Fact]
-        public void PointsAndTheControlSchemeAreThereInTheNextRun()
+        public void PointsUnlocksAndTheControlSchemeAreThereInTheNextRun()
         {
             Advertisement.SetTestAd(true, ShowResult.Finished);
+            GameData.Instance.Save(250 + 500);      // the prices of the fifth character and the second stadium
             Engine.LoadScene(Scenes.GameStartup);
-            Run("click MainMenu/Settings; click SettingsMenu/GamePad; click SettingsMenu/Back; "
-                + "click MainMenu/StartGame; wait 1; click RewardUI/ShowRewardedAd; wait 1.5");
+            Run("click MainMenu/Settings; click SettingsMenu/GamePad; click SettingsMenu/Back; click MainMenu/StartGame; wait 1; "
+                + Times(4, "click PlayerSelection/NextPlayer") + "click UnlockUI/UnlockPlayerButton; click PlayerSelection/Next; wait 2.5; "
+                + "click StadiumSelection/Next; click UnlockUI/UnlockStadiumButton; click StadiumRewardUI/ShowRewardedAd; wait 1.5");
 
             TestScene.NewRun();
             Engine.LoadScene(Scenes.GameStartup);
             Assert.Equal(ControlSettings.ControlType.GAMEPAD, ControlSettings.Instance.controlType);
             Shows("click MainMenu/Settings", "[GamePad 'GAMEPAD' blue]", "[Swipe 'SWIPE']");
-            Shows("click SettingsMenu/Back; click MainMenu/StartGame; wait 1", "Points: '150'");
+            Assert.DoesNotContain("LockIcon", Shows("click SettingsMenu/Back; click MainMenu/StartGame; wait 1;"
+                + Times(4, "click PlayerSelection/NextPlayer"), "Points: '150'", "(5 of 16)"));
+            Shows("click PlayerSelection/NextPlayer", "(6 of 16)", "(LockIcon)");
+            Assert.DoesNotContain("LockIcon", Shows("click PlayerSelection/PreviousPlayer; click PlayerSelection/Next; wait 2.5; "
+                + "click StadiumSelection/Next", "StadiumName: 'Location 2'"));
+            Shows("click StadiumSelection/Next", "StadiumName: 'Location 3'", "(LockIcon)");
         }
     }
 }

@@ -3,13 +3,9 @@ using UnityEngine;
 using Xunit;
 using AssemblyCSharp;
 using SquashAICommon;
-using SquashBot;
-using SquashEvents;
-using SquashGenerics;
-using Example;
 using Squash.Tests;
 
-// Arrive steering, each player's view of its opponent through PlayersParams, and the bot's chase of a human return.
+// Arrive steering and each player's view of its opponent through PlayersParams.
 public class PlayersTests
 {
     // Runs an Arrive from FixedUpdate, as the chases do; keeps the arrival time and the longest step.
@@ -60,18 +56,11 @@ public class PlayersTests
         Assert.Equal(new Vector3(1f, 0f, 1f), runner.GetComponent<Rigidbody>().position);
     }
 
-    // The match scene of the example, with every singleton fresh and a fixed random seed.
-    static void LoadMatch(bool botServes)
-    {
-        TestScene.Clean();
-        SquashMatchParams.Instance.setBotToServeAtMatchStart(botServes);
-        Engine.LoadScene(Scenes.GameScene);
-    }
-
     [Fact]
     public void EachPlayerSeesItsOpponentsPositionInterceptionPointAndRunVelocity()
     {
-        LoadMatch(false);
+        TestScene.Clean();
+        TestScene.Load(false);
         Engine.Frame();
         PlayersParams players = PlayersParams.Instance;
         players.setPlayerPositions(new Vector3(2f, 0f, -6.5f), new Vector3(4.4f, 0f, -8.5f));
@@ -89,25 +78,5 @@ public class PlayersTests
         Assert.Equal(new Vector2(2f, -6.5f), pos);
         Assert.Equal(new Vector2(3f, -4.5f), intercept);
         Assert.Equal(new Vector2(2f, 4f), v);
-    }
-
-    [Fact]
-    public void HumanReturnInARallySendsTheBotFromDefenceIntoAChase()
-    {
-        LoadMatch(true);
-        BotController bot = TestScene.Find<BotController>();
-        Enum stateAtReturn = null;
-        EventRouter.Instance.AddListener<Human_Returned_Ball>(e => { if (!e.bServe && stateAtReturn == null) stateAtReturn = TestScene.State(bot, "BotFSM"); });
-        Commands commands = new Commands();
-        commands.Execute("wait 1");
-        commands.Execute("tap 100 100");    // the bot serves; the human chases the serve and hits on the swipe
-        for (int i = 0; i < 12 && stateAtReturn == null; i++)
-        {
-            commands.Execute("wait 0.25");
-            commands.Execute("swipe 60");
-        }
-        Assert.Contains(stateAtReturn, new Enum[] { BotActions.DEFEND, BotActions.DEFEND_READY });
-        commands.Execute("wait 0.1");
-        Assert.Contains(TestScene.State(bot, "BotFSM"), new Enum[] { BotActions.CHASE_THE_BALL_DIRECT, BotActions.CHASE_THE_BALL_INDIRECT });
     }
 }

@@ -2,14 +2,13 @@ using System;
 using AssemblyCSharp;
 using Example;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using Xunit;
 
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 7: point-a-rally scoring with the match point, the game-over awards, Buy on the selection screens with
-    /// what is kept across runs, and the rewarded-ad quota.
+    /// Issue 7: point-a-rally scoring with the match point, the game-over awards and Buy on the selection screens
+    /// (what is kept across runs and the rewarded-ad quota: MenuAndSelectionJobTests).
     /// </summary>
     public class ScoreAndSavedDataTests
     {
@@ -88,7 +87,7 @@ namespace Squash.Tests
         }
 
         [Fact]
-        public void BuyRefusesWhatThePointsCannotPayTakesThePriceAndTheUnlocksAreKeptAcrossRuns()
+        public void BuyRefusesWhatThePointsCannotPayAndTakesThePrice()
         {
             PlayerSelectionController players = OpenSelectionScreen();
             StadiumSelectionController stadiums = TestScene.Find<StadiumSelectionController>();
@@ -118,36 +117,6 @@ namespace Squash.Tests
             stadiums.Buy();
             Assert.False(data.isStadiumLocked(1));
             Assert.Equal(0, data.HumanPlayerScore);
-
-            data.Save(70);
-            TestScene.Fresh(typeof(GameData));  // the program started anew on the same saved file
-            Assert.Equal(70, GameData.Instance.HumanPlayerScore);
-            Assert.False(GameData.Instance.isPlayerLocked(4));
-            Assert.False(GameData.Instance.isStadiumLocked(1));
-            Assert.True(GameData.Instance.isPlayerLocked(5));
-            Assert.True(GameData.Instance.isStadiumLocked(2));
-        }
-
-        [Fact]
-        public void RewardedVideosPayOnlyWhenFinishedAndStopAtTheSessionQuota()
-        {
-            Advertisement.SetTestAd(true, ShowResult.Skipped);
-            PlayerSelectionController players = OpenSelectionScreen();
-            Assert.True(players.RewardUI.activeSelf);
-            players.ShowRewardedAd();           // skipped: neither paid nor counted
-
-            Advertisement.SetTestAd(true, ShowResult.Finished);
-            for (int i = 0; i < GameConstants.MaxNormalVideoAdRewardsPerSession; i++)
-            {
-                Assert.True(NormalRewardVideoAdController.Instance.HasMoreAdsToShow());
-                players.ShowRewardedAd();
-            }
-            Assert.False(NormalRewardVideoAdController.Instance.HasMoreAdsToShow());
-            Assert.Equal(150 * GameConstants.MaxNormalVideoAdRewardsPerSession, GameData.Instance.HumanPlayerScore);
-
-            players.gameObject.SetActive(false);
-            players.gameObject.SetActive(true);
-            Assert.False(players.RewardUI.activeSelf);
         }
     }
 }

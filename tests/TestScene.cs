@@ -13,13 +13,16 @@ namespace Squash.Tests
 {
     /// <summary>
     /// Shared by the test classes that run the game: Clean() gives a test the state of a first start (engine, event
-    /// router, an empty PlayerPrefs file of this test process, no ad ready, every game singleton fresh, the example's
-    /// scenes registered, a seeded random); NewRun() does the same but keeps the saved file, as a second run of the
-    /// program; State() reads a state machine's current state; Find() looks up a component of the loaded scene.
+    /// router, an empty PlayerPrefs file of this test process, removed when it ends, no ad ready, every game singleton
+    /// fresh, the example's scenes registered, a seeded random); NewRun() does the same but keeps the saved file, as a
+    /// second run of the program; Load() opens the match scene; State() reads a state machine's current state; Find()
+    /// looks up a component of the loaded scene.
     /// </summary>
     public static class TestScene
     {
         static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "squash-tests-" + Environment.ProcessId + ".txt");
+
+        static TestScene() { AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(PrefsFile); }
 
         static readonly Type[] Singletons =
         {
@@ -43,6 +46,14 @@ namespace Squash.Tests
             foreach (Type singleton in Singletons) Fresh(singleton);
             Scenes.Register();
             UnityEngine.Random.InitState(seed);
+        }
+
+        /// <summary>The example's match scene, with the bot or the human to serve first; returns the commands that play it.</summary>
+        public static Commands Load(bool botServes)
+        {
+            SquashMatchParams.Instance.setBotToServeAtMatchStart(botServes);
+            Engine.LoadScene(Scenes.GameScene);
+            return new Commands();
         }
 
         /// <summary>Drops a singleton's instance: the next Instance is made anew.</summary>
