@@ -43,11 +43,14 @@ public class HumanPlayerBoundingVolumeOpponentCollisionDetector : MonoBehaviour
     /// <param name="other">The collider that is making contact with the detection volume.</param>
     /// </summary>
 	void OnTriggerEnter(Collider other) {
+        // Only the opponent counts; the ball and any other collider entering the volume are ignored.
+        if (other.attachedRigidbody != AssemblyCSharp.PlayersParams.Instance.BotKinematicRigidBody) {
+            return;
+        }
+
         // the players have collided, so we don't need the volume any more.
         meshCollider.enabled = false; 
 
-        // There is no check on which collider entered. The first trigger entry of any kind counts
-        // as the players colliding, and the volume is switched off after it.
         EventRouter.Instance.Raise(new SquashEvents.Players_Collided());
     }
 }

@@ -322,10 +322,10 @@ public class HumanPlayerController : PlayerController
     }
     public void resetHitPower()
     {
-        // Only the swipe meter is reset here; the gamepad meter keeps its fill between hits.
-        if (SwipePadPowerMeter.fillAmount != 0.5f)
+        if (SwipePadPowerMeter.fillAmount != 0.5f || GamePadPowerMeter.fillAmount != 0.5f)
         {
             SwipePadPowerMeter.fillAmount = 0.5f;
+            GamePadPowerMeter.fillAmount = 0.5f;
             powerMultiplier = 1;
         }
     }

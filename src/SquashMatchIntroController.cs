@@ -68,13 +68,15 @@ public class SquashMatchIntroController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the fade even when a tap has already started it, since bAnimationStarted is not
-	/// checked here.
+	/// Starts the fade unless a tap has already started it.
 	/// </summary>
 	public void Intro_CutScenes_Complete()
 	{
-		animParamController.init();
-		bAnimationStarted = true;
+		if(!bAnimationStarted)
+		{
+			animParamController.init();
+			bAnimationStarted = true;
+		}
 	}
 
 	public void OnDisable()

@@ -81,10 +81,9 @@ public class StadiumSelectionController : MonoBehaviour
         // Right padding is 1% of the screen width rounded up, e.g. 1366 px gives 14.
         ScorePanel.GetComponent<HorizontalLayoutGroup>().padding.right = System.Convert.ToInt32(Mathf.Ceil(Screen.currentResolution.width * 0.01f));
 
-        // Assumes the selection opens on the first arena; other starting arenas leave both arrows
-        // in this state.
-        PrevButton.enabled = false;
-        NextButton.enabled = true;
+        // Each arrow is enabled while there are arenas on its side of the current one.
+        PrevButton.enabled = selectedStadiumIndex > 0;
+        NextButton.enabled = selectedStadiumIndex < 4;
 
         bAnimationStarted = false;
     }

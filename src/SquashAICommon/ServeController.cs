@@ -37,7 +37,7 @@ namespace SquashAICommon
             origParent = playerController.Ball.transform.parent;
             // The ball is parented to the player so it follows the serve motion until release.
             playerController.Ball.transform.SetParent(playerController.KinematicRigidBody.transform);
-            playerController.Ball.transform.localPosition.Set(0f, 0f, 0f);
+            playerController.Ball.transform.localPosition = Vector3.zero;
             // Remembers where the body stood at serve start; Adjust adds the ball's local offset
             // to this point.
             parentStartPos = playerController.KinematicRigidBody.position;

@@ -12,6 +12,7 @@ namespace SquashBot
     public class BotDefendReady : BotReady
     {
         private bool exitToDefend;
+        private Coroutine countdown;
         public BotDefendReady(PlayerController playerController)
             : base(playerController)
         {
@@ -23,9 +24,9 @@ namespace SquashBot
             base.enter();
 
             exitToDefend = false;
-            // The coroutine runs on the player controller, so it keeps ticking even after this
-            // state exits; re-entering resets the flag but starts another countdown.
-            playerController.StartCoroutine(Countdown());
+            // The coroutine runs on the player controller, so exit stops it; each entry starts a
+            // fresh countdown.
+            countdown = playerController.StartCoroutine(Countdown());
         }
 
         public override Enum checkTransitions()
@@ -40,6 +41,12 @@ namespace SquashBot
                 return BotActions.DEFEND;
             }
             return ID;
+        }
+
+        public override void exit()
+        {
+            base.exit();
+            playerController.StopCoroutine(countdown);
         }
 
         protected override void setAnimationParams(Animator AnimatorComponent)

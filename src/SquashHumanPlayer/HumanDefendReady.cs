@@ -11,6 +11,7 @@ namespace SquashHumanPlayer
     public class HumanDefendReady : HumanReady
     {
         private bool exitToDefend;
+        private Coroutine countdown;
 
         public HumanDefendReady(PlayerController playerController):
         this(playerController, new DefaultBallHitResponseController(playerController))
@@ -28,9 +29,9 @@ namespace SquashHumanPlayer
         {
             base.enter();
             exitToDefend = false;
-            // The coroutine runs on the player controller, so it keeps ticking even after this
-            // state exits; re-entering resets the flag but starts another countdown.
-            playerController.StartCoroutine(Countdown());
+            // The coroutine runs on the player controller, so exit stops it; each entry starts a
+            // fresh countdown.
+            countdown = playerController.StartCoroutine(Countdown());
         }
 
         public override Enum checkTransitions()
@@ -45,6 +46,12 @@ namespace SquashHumanPlayer
                 return ballHitResponseController.ExitToDefend();
             }
             return (Enum)ID;
+        }
+
+        public override void exit()
+        {
+            base.exit();
+            playerController.StopCoroutine(countdown);
         }
 
         protected override void setAnimationParams(Animator AnimatorComponent)

@@ -12,7 +12,7 @@ namespace SquashHumanPlayer
     public abstract class HumanReady : HumanAction
     {
         //Ref to the human player controller
-        private HumanPlayerController temp;
+        protected HumanPlayerController temp;
         //Ref: Bot returned
         protected bool bBotReturnedTheBall;
         protected Joystick joystick;

@@ -54,8 +54,9 @@ namespace SquashHumanPlayer
         public override void Update()
         {
             Vector2 req = SquashUtils.InputUtils.GetTapPositionXZ();
-            // A zero vector means no tap, so a tap exactly at the court origin is ignored.
-            if(req != Vector2.zero)
+            // A zero vector means no tap, so a tap exactly at the court origin is ignored. Taps on
+            // the power button are not used as run targets, as in the ready states.
+            if(req != Vector2.zero && !temp.SwipePadPowerButton.Pressed)
             {
                 // Retarget mid-run. Restore normal animator speed, reset the anim params, set up
                 // the new run, then re-init the params, in that order.

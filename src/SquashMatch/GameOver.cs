@@ -343,7 +343,7 @@ namespace SquashMatch
             int i = initialScore;
             while (i < finalScoreReward)
             {
-                matchController.FinalScore.text = (initialScore + i).ToString();
+                matchController.FinalScore.text = i.ToString();
                 yield return 0;
                 i += 2;
             }

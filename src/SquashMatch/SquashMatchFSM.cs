@@ -37,9 +37,9 @@ namespace SquashMatch {
 		}
 
 		public override Enum checkTransitions() {
-			// A return is checked before the base rule, so a return and a rally end in the same
-			// step move to the human's turn rather than ending the rally.
-			if (this.bBallReturned) {
+			// A return after the rally was already awarded (its events unhooked) does not pass the
+			// turn; the base rule then ends the rally.
+			if (this.bBallReturned && !this.bEventsUnHooked) {
 				return SquashMatchStates.TURN_OF_HUMAN_IN_RALLY;
 			}
 			return base.checkTransitions();
@@ -97,7 +97,7 @@ namespace SquashMatch {
 		}
 
 		public override Enum checkTransitions() {
-			if (this.bBallReturned) {
+			if (this.bBallReturned && !this.bEventsUnHooked) {
 				return SquashMatchStates.TURN_OF_BOT_IN_RALLY;
 			}
 			return base.checkTransitions();
@@ -172,7 +172,7 @@ namespace SquashMatch {
 		private bool bBallHasHitFrontWall;
 		protected bool bBallReturned;
 		protected bool bRallyComplete;
-		private bool bEventsUnHooked;
+		protected bool bEventsUnHooked;
 
 		private AnimationParamController ballOutAnimParamController;
 		private bool bBallOutAnimationStarted;

@@ -902,6 +902,7 @@ namespace SquashUtils
                     // timeToReach is then recomputed from it.
                     desiredRunSpeed = (percentageDisp + maxEnergyPercentage) / 2.0f;
                     timeToReach = totalDisp / desiredRunSpeed;
+                    executeAStandingShotInPoseN = jPose;
                     return true;
                 }
             }

@@ -19,6 +19,8 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
 
         public bool isTrigger { get; set; }
+
+        public Rigidbody attachedRigidbody { get { return Physics.Body(this); } }
     }
 
     public class BoxCollider : Collider

@@ -18,6 +18,11 @@ namespace UnityEngine
         {
             return Engine.StartCoroutine(this, routine);
         }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+        }
     }
 
     public sealed class Coroutine

@@ -214,7 +214,7 @@ namespace UnityEngine
             }
         }
 
-        static Rigidbody Body(Collider c)
+        internal static Rigidbody Body(Collider c)
         {
             for (Transform t = c.transform; t != null; t = t.parent)
             {
