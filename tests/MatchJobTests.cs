@@ -9,6 +9,7 @@ using SquashEvents;
 using SquashGenerics;
 using SquashHumanPlayer;
 using SquashMatch;
+using SquashUtils;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -111,10 +112,16 @@ namespace Squash.Tests
             TestScene.Clean();
             ControlSettings.Instance.Save(ControlSettings.ControlType.GAMEPAD);
             c = TestScene.Load(false);
+            human = TestScene.Find<HumanPlayerController>();
             c.Execute("wait 0.5");
+            c.Execute("power press");
+            c.Execute("wait 0.1");
+            c.Execute("power release");
             c.Execute("tap 100 100");
             c.Execute("stick -0.3 1");
             c.Execute("wait 3");
+            // The charge went into the serve; the meter and the multiplier are back at rest for the next shot.
+            Assert.Equal(new[] { 0.5f, 1f }, new[] { human.GamePadPowerMeter.fillAmount, human.PowerMultiplier });
             Assert.Contains("SERVE FAULT", Clips.TakeFlashed());
             Assert.Equal("1", Text(TestScene.Find<SquashMatchController>().BotScoreIndicator));
             Assert.Empty(Engine.Errors);
@@ -131,6 +138,31 @@ namespace Squash.Tests
             c.Execute("wait 3");
             Assert.Equal("right", landed[0]);
             Assert.Equal(SquashMatchStates.TURN_OF_HUMAN_IN_RALLY, State<SquashMatchController>("MatchFSM"));
+        }
+
+        [Fact]
+        public void ATapOnTheCourtRunsTheHumanThereAndATapWhileThePowerButtonIsHeldIsNoNewTarget()
+        {
+            TestScene.Clean();
+            Commands c = TestScene.Load(false);
+            HumanPlayerController human = TestScene.Find<HumanPlayerController>();
+            c.Execute("wait 0.5");
+            c.Execute("tap 100 100");
+            c.Execute("swipe 100");
+            for (int i = 0; i < 120 && !State<HumanPlayerController>("HumanFSM").Equals(HumanActions.DEFEND_READY_AFTER_SERVE); i++)
+                c.Execute("wait 0.0167");
+            // After its serve the human waits in its ready pose; a tap on the court sends it running there.
+            c.Execute("tap 1000 300");
+            Assert.Equal(HumanActions.RUN_TO_POINT_AFTER_SERVE, State<HumanPlayerController>("HumanFSM"));
+            Vector2 target = human.runToPoint;
+            // Mid-run, a touch on the power button also lands on the court, but only charges the power.
+            c.Execute("power press");
+            c.Execute("tap 1300 100");
+            c.Execute("power release");
+            c.Execute("wait 1");
+            Assert.Equal(HumanActions.READYIDLE_AFTER_SERVE, State<HumanPlayerController>("HumanFSM"));
+            Vector3 at = human.KinematicRigidBody.position;
+            Assert.True((new Vector2(at.x, at.z) - target).magnitude < 0.01f);
         }
 
         [Fact]
@@ -246,12 +278,34 @@ namespace Squash.Tests
             Assert.Empty(Clips.TakeFlashed());
             Assert.Empty(Engine.Errors);
 
+            // Only the bot counts as the opponent in the human's contact volume: anything else passing through it is no
+            // collision and leaves the volume armed.
+            TestScene.Clean();
+            c = TestScene.Load(true);
+            SquashMatchController match = TestScene.Find<SquashMatchController>();
+            PlayersParams players = PlayersParams.Instance;
+            int collided = 0;
+            EventRouter.Instance.AddListener<Players_Collided>(e => collided++);
+            c.Execute("wait 0.5");
+            GameObject stray = new GameObject("Stray");
+            stray.layer = Scenes.BodyLayer;
+            stray.AddComponent<Rigidbody>().position = players.HumanKinematicRigidBody.position;
+            stray.AddComponent<SphereCollider>();
+            c.Execute("wait 0.1");
+            Assert.Equal(0, collided);
+            Assert.True(match.HumanPlayerCollisionVolumeForOpponentCOD.enabled);
+            match.BotCollisionVolume.enabled = true;
+            players.BotKinematicRigidBody.position = players.HumanKinematicRigidBody.position;
+            c.Execute("wait 0.1");
+            Assert.Equal(1, collided);
+            Assert.False(match.HumanPlayerCollisionVolumeForOpponentCOD.enabled);
+
             // At 10-9 the bot takes the rally: 10-10 is called, then the match point shows and both counts restart at 0.
             TestScene.Clean();
             for (int i = 0; i < 10; i++) MatchScoreController.Instance.HumanWon();
             for (int i = 0; i < 9; i++) MatchScoreController.Instance.HumanLost();
             c = TestScene.Load(true);
-            SquashMatchController match = TestScene.Find<SquashMatchController>();
+            match = TestScene.Find<SquashMatchController>();
             match.HumanScoreIndicator.GetComponent<Text>().text = "10";     // as the screen shows it at 10-9
             List<string> called = new List<string>();
             AudioSource.Played += (source, clip) => { if (source == match.AudioSourceRef) called.Add(clip.name); };
@@ -342,6 +396,9 @@ namespace Squash.Tests
             SquashMatchController match = TestScene.Find<SquashMatchController>();
             bool won = false;
             EventRouter.Instance.AddListener<Human_Won_Rally>(e => won = true);
+            // The bot's swing lands in the same step as the second bounce that gave the human the rally: it is awarded once.
+            EventRouter.Instance.AddListener<Human_Won_Rally>(e => GameUtils.Raise_Player_Returned_Ball_Event(new Vector3(0f, 3f, 10f),
+                PlayersParams.Instance.BotKinematicRigidBody.position + Vector3.up, GameEvents.BOT_RETURNED_BALL, TestScene.Find<BotController>()));
             c.Execute("wait 0.5");
             c.Execute("tap 100 100");
             for (int i = 0; i < 20 && !won; i++)
@@ -352,6 +409,7 @@ namespace Squash.Tests
             Assert.True(won && score.GameOver);
             c.Execute("wait 3.2");
             Assert.Equal(SquashMatchStates.GAME_OVER, State<SquashMatchController>("MatchFSM"));
+            Assert.Equal(new[] { "11", "0" }, new[] { Text(match.HumanScoreIndicator), Text(match.BotScoreIndicator) });
             int points = score.GetPointsToBeAwarded(), extra = score.GetExtraPointsToBeAwarded(), bonus = score.GetBonusToBeAwarded();
             Assert.Equal(3, score.GetStarsToBeAwarded());
             Assert.True(match.WinLosePanel.enabled && !match.HUD.enabled && !match.swipePad.enabled && match.RewardUI.activeSelf);

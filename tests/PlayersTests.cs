@@ -1,11 +1,13 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using AssemblyCSharp;
 using SquashAICommon;
+using SquashUtils;
 using Squash.Tests;
 
-// Arrive steering and each player's view of its opponent through PlayersParams.
+// Arrive steering, the standing hit's pose and hand timing, and each player's view of its opponent through PlayersParams.
 public class PlayersTests
 {
     // Runs an Arrive from FixedUpdate, as the chases do; keeps the arrival time and the longest step.
@@ -54,6 +56,25 @@ public class PlayersTests
         Assert.True(runner.longestStep <= 4f * 0.02f + 1e-4f);
         Assert.InRange(runner.arrivedAt, 2.5f - 0.021f, 2.5f + 0.021f);
         Assert.Equal(new Vector3(1f, 0f, 1f), runner.GetComponent<Rigidbody>().position);
+    }
+
+    [Fact]
+    public void AStandingHitTimesTheHandsForThePoseThatFitsWhereverTheRandomCycleStarts()
+    {
+        TestScene.Clean();
+        TestScene.Load(false);
+        Engine.Frame();
+        HumanPlayerController human = TestScene.Find<HumanPlayerController>();
+        MethodInfo computeHitParams = typeof(ChaseInitializer).GetMethod("computeHitParams", BindingFlags.NonPublic | BindingFlags.Instance);
+        // 0.7 s before a backhand contact only the second ready pose (0.6246 s) fits; its hands move 0.083 s before it.
+        for (int i = 0; i < 6; i++)
+        {
+            ChaseInitializer chase = new ChaseInitializer { TimeToReach = 0.7f };
+            Assert.True((bool)computeHitParams.Invoke(chase, new object[] { human }));
+            Assert.True(chase.ExecuteAStandingShot && !chase.HitForehand);
+            Assert.Equal(1, chase.ExecuteAStandingShotInPoseN);
+            Assert.Equal(0.7f - 0.083f, chase.TimeToMoveHandsToHit, 5);
+        }
     }
 
     [Fact]
