@@ -63,12 +63,12 @@ public class BotController : PlayerController
         BotFuzzyChaseTheBallInDirectFUSM BotChaseTheBallIndirectFUSM = new BotFuzzyChaseTheBallInDirectFUSM(this);
         FuSMState BotFuzzyChaseTheBallIndirectDecide = new BotFuzzyChaseTheBallInDirect(this);
         FuSMState BotFuzzyChaseTheBallDecide = new BotFuzzyChaseTheBallDirect(this, true);
-        FuSMState BotFuzzyTryToReturnTheBallIndirectDecide = new BotFuzzyTryToReturnTheBall(this);
+        FuSMState BotFuzzyTryToReturnTheBallAfterChaseIndirect = new BotFuzzyTryToReturnTheBall(this);
         FuSMState BotFuzzyPoseToHitTheBallAfterChaseIndirect = new BotFuzzyPoseToHit(this, true);
 
         BotChaseTheBallIndirectFUSM.addState(BotFuzzyChaseTheBallIndirectDecide);
         BotChaseTheBallIndirectFUSM.addState(BotFuzzyChaseTheBallDecide);
-        BotChaseTheBallIndirectFUSM.addState(BotFuzzyTryToReturnTheBallIndirectDecide);
+        BotChaseTheBallIndirectFUSM.addState(BotFuzzyTryToReturnTheBallAfterChaseIndirect);
         BotChaseTheBallIndirectFUSM.addState(BotFuzzyPoseToHitTheBallAfterChaseIndirect);
 
 
@@ -211,8 +211,8 @@ public class BotController : PlayerController
             case ChaseInitializer.BallChaseBehaviour.DIRECT:
 
                 // Random.Range with ints excludes the upper bound, so this is a fair 0 or 1 coin.
-                bool bTruth = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
-                if (bTruth)
+                bool bWaitForWallLeave = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
+                if (bWaitForWallLeave)
                 {
 
                     // Hands need less time than the ball takes to leave the last wall, so waiting

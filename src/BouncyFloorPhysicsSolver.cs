@@ -1,6 +1,7 @@
 using UnityEngine;
 using SquashUtils;
 using SquashGenerics;
+using AssemblyCSharp;
 
 /// <summary>
 /// <para>
@@ -67,18 +68,18 @@ public class BouncyFloorPhysicsSolver : MonoBehaviour
         
         // tell the ball's rigidbody where to go; we need to do a bit of fine-tuning on the impact point we got from the physics
         // engine.
-        Ball.GetComponent<Rigidbody>().position = new Vector3(hitEvent.hit.point.x, 0.05f, hitEvent.hit.point.z);
+        Ball.GetComponent<Rigidbody>().position = new Vector3(hitEvent.hit.point.x, GameConstants.BallColliderRadius, hitEvent.hit.point.z);
 
         // Update the rigidbody of the ball and the ball solver script.
         solverScript.setBallVelocity(postBounceVelocity);
         
         // Below 1.5 the bounce counts as the ball coming to rest. For example, a post-bounce speed
         // of 1.2 stops the ball silently, while 2.0 bounces and plays the sound.
-        if (postBounceVelocity.magnitude < 1.5f)
+        if (postBounceVelocity.magnitude < GameConstants.Sleep_Velocity)
         {
             // Pins the ball at the impact point, 0.05 above the floor, before its solver is
             // deactivated.
-            Ball.GetComponent<Rigidbody>().position = new Vector3(hitEvent.hit.point.x, 0.05f, hitEvent.hit.point.z);
+            Ball.GetComponent<Rigidbody>().position = new Vector3(hitEvent.hit.point.x, GameConstants.BallColliderRadius, hitEvent.hit.point.z);
             // No impact sound is played for a bounce this slow.
             solverScript.deActivate();
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using AssemblyCSharp;
 
 
 public class CustomButton : MonoBehaviour, UnityEngine.EventSystems.IPointerUpHandler, UnityEngine.EventSystems.IPointerDownHandler {
@@ -26,13 +27,13 @@ public class CustomButton : MonoBehaviour, UnityEngine.EventSystems.IPointerUpHa
 
 		// Unpressed keeps the inspector RGB but drops alpha to 30/255; the inspector colour itself
 		// becomes the pressed look.
-		MeterImageUnPressedColor = new Color (MeterImage.color.r,MeterImage.color.g,MeterImage.color.b,30.0f/255.0f);
+		MeterImageUnPressedColor = new Color (MeterImage.color.r,MeterImage.color.g,MeterImage.color.b,GameConstants.GameControlsUnusedAlpha/255.0f);
 		MeterImagePressedColor = MeterImage.color;
 		MeterImage.color = MeterImageUnPressedColor;
 
 		SelfImage = GetComponent<UnityEngine.UI.Image> ();
 
-		SelfImageUnPressedColor = new Color (SelfImage.color.r,SelfImage.color.g,SelfImage.color.b,30.0f/255.0f);
+		SelfImageUnPressedColor = new Color (SelfImage.color.r,SelfImage.color.g,SelfImage.color.b,GameConstants.GameControlsUnusedAlpha/255.0f);
 		SelfImagePressedColor = SelfImage.color;
 		SelfImage.color = SelfImageUnPressedColor;
 	}

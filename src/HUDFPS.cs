@@ -32,8 +32,7 @@ public class HUDFPS : MonoBehaviour
         {
             // Mean of per-frame rates, e.g. 30 frames totalling 1800 show 60.00 FPS.
             float fps = accum / frames;
-            string format = string.Format("{0:F2} FPS", fps);
-            fpsText.text = format;
+            fpsText.text = string.Format("{0:F2} FPS", fps);
 
             if (fps < 10)
                 fpsText.color = Color.red;

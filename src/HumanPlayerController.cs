@@ -48,8 +48,7 @@ public class HumanPlayerController : PlayerController
 
         powerMultiplierMin = 1;
         // Ratio of the max to min hit power for this player's HitPower stat, so the multiplier
-        // scales the minimum power up to the maximum. The stat term uses float division only if
-        // HitPower is a float; if it is an int, (HitPower - 1) / 10 truncates.
+        // scales the minimum power up to the maximum.
         powerMultiplierMax = (GameConstants.MaxHitPower[0] + GameConstants.MaxHitPowerAdjust * ((playerCharacteristics.HitPower - 1) / 10)) / (GameConstants.MinHitPower[0] + GameConstants.MinHitPowerAdjust * ((playerCharacteristics.HitPower - 1) / 10));
         //HumanFSM states preparation stage start
         HumanFuzzyChaseTheBallDirectFUSM hfuzzyChaseBallDirectFUSM = new HumanFuzzyChaseTheBallDirectFUSM(this);
@@ -135,15 +134,15 @@ public class HumanPlayerController : PlayerController
                     // The meter fills at 0.7 per second while held. Charging is expected to start
                     // from 0.5, so per runs 0 to 1 over the top half; e.g. fill 0.75 gives per 0.5
                     // and a multiplier halfway between min and max.
-                    SwipePadPowerMeter.fillAmount = SwipePadPowerMeter.fillAmount + 0.7f * Time.deltaTime;
+                    SwipePadPowerMeter.fillAmount = SwipePadPowerMeter.fillAmount + GameConstants.PowerIncrement * Time.deltaTime;
                     float per = (SwipePadPowerMeter.fillAmount - 0.5f) / 0.5f;
 
                     // Exact equality works because Image.fillAmount is clamped to 1; a full meter
                     // wraps back to 0.5. per was taken before the wrap, so the multiplier stays at
                     // max this frame.
-                    if (SwipePadPowerMeter.fillAmount == 1)
+                    if (SwipePadPowerMeter.fillAmount == GameConstants.PowerMeterMax)
                     {
-                        SwipePadPowerMeter.fillAmount = 0.5f;
+                        SwipePadPowerMeter.fillAmount = GameConstants.PowerMeterDefault;
                     }
                     powerMultiplier = powerMultiplierMin + (powerMultiplierMax - powerMultiplierMin) * per;
                 }
@@ -152,12 +151,12 @@ public class HumanPlayerController : PlayerController
                 if (GamePadPowerButton.Pressed)
                 {
                     // Same charge and wrap as the swipe meter, driven by the gamepad button.
-                    GamePadPowerMeter.fillAmount = GamePadPowerMeter.fillAmount + 0.7f * Time.deltaTime;
+                    GamePadPowerMeter.fillAmount = GamePadPowerMeter.fillAmount + GameConstants.PowerIncrement * Time.deltaTime;
                     float per = (GamePadPowerMeter.fillAmount - 0.5f) / 0.5f;
 
-                    if (GamePadPowerMeter.fillAmount == 1)
+                    if (GamePadPowerMeter.fillAmount == GameConstants.PowerMeterMax)
                     {
-                        GamePadPowerMeter.fillAmount = 0.5f;
+                        GamePadPowerMeter.fillAmount = GameConstants.PowerMeterDefault;
                     }
                     powerMultiplier = powerMultiplierMin + (powerMultiplierMax - powerMultiplierMin) * per;
                 }
@@ -235,28 +234,28 @@ public class HumanPlayerController : PlayerController
         {
             serveHitDir = Vector3.forward;
 
-            if (kinematicRigidBody.position.x > 3.201f)
-                serveHitDir = Quaternion.AngleAxis(-20, Vector3.up) * serveHitDir;
+            if (kinematicRigidBody.position.x > GameConstants.CourtCenterX)
+                serveHitDir = Quaternion.AngleAxis(-GameConstants.AutoServeAngle, Vector3.up) * serveHitDir;
             else
-                serveHitDir = Quaternion.AngleAxis(20, Vector3.up) * serveHitDir;
+                serveHitDir = Quaternion.AngleAxis(GameConstants.AutoServeAngle, Vector3.up) * serveHitDir;
         }
         else
         {
             // An aimed direction pointing to the player's own side is replaced by forward before
             // the 20 degree turn, so the serve always crosses toward the other side.
-            if (kinematicRigidBody.position.x > 3.201f)
+            if (kinematicRigidBody.position.x > GameConstants.CourtCenterX)
             {
                 if (serveHitDir.x > 0)
                     serveHitDir = Vector3.forward;
 
-                serveHitDir = Quaternion.AngleAxis(-20, Vector3.up) * serveHitDir;
+                serveHitDir = Quaternion.AngleAxis(-GameConstants.AutoServeAngle, Vector3.up) * serveHitDir;
             }
             else
             {
                 if (serveHitDir.x < 0)
                     serveHitDir = Vector3.forward;
 
-                serveHitDir = Quaternion.AngleAxis(20, Vector3.up) * serveHitDir;
+                serveHitDir = Quaternion.AngleAxis(GameConstants.AutoServeAngle, Vector3.up) * serveHitDir;
             }
         }
 
@@ -322,10 +321,10 @@ public class HumanPlayerController : PlayerController
     }
     public void resetHitPower()
     {
-        if (SwipePadPowerMeter.fillAmount != 0.5f || GamePadPowerMeter.fillAmount != 0.5f)
+        if (SwipePadPowerMeter.fillAmount != GameConstants.PowerMeterDefault || GamePadPowerMeter.fillAmount != GameConstants.PowerMeterDefault)
         {
-            SwipePadPowerMeter.fillAmount = 0.5f;
-            GamePadPowerMeter.fillAmount = 0.5f;
+            SwipePadPowerMeter.fillAmount = GameConstants.PowerMeterDefault;
+            GamePadPowerMeter.fillAmount = GameConstants.PowerMeterDefault;
             powerMultiplier = 1;
         }
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using AssemblyCSharp;
 
 
 public class Joystick : MonoBehaviour, UnityEngine.EventSystems.IPointerUpHandler, UnityEngine.EventSystems.IDragHandler, UnityEngine.EventSystems.IPointerDownHandler {
@@ -28,19 +29,19 @@ public class Joystick : MonoBehaviour, UnityEngine.EventSystems.IPointerUpHandle
 	
 		// Rest centre is fixed in screen pixels at one eighth of the width and three sixteenths of
 		// the height, e.g. (240, 202.5) on 1920x1080.
-		startPosition = new Vector2 ((Screen.width/8.0f), (Screen.height*3.0f/16.0f));
+		startPosition = new Vector2 ((Screen.width*GameConstants.CenterXJoystickAnchor), (Screen.height*GameConstants.CenterYJoystickAnchor));
 
 		// Radius is a tenth of screen width, e.g. 192 px on 1920 wide.
-		JoystickZone = Screen.width * 0.2f / 2.0f;
+		JoystickZone = Screen.width * GameConstants.JoystickFrameWidth / 2.0f;
 
-		FrameImageUnPressedColor = new Color (FrameImage.color.r,FrameImage.color.g,FrameImage.color.b,30.0f / 255.0f);
+		FrameImageUnPressedColor = new Color (FrameImage.color.r,FrameImage.color.g,FrameImage.color.b,GameConstants.GameControlsUnusedAlpha / 255.0f);
 		FrameImagePressedColor = FrameImage.color;
 
 		FrameImage.color = FrameImageUnPressedColor;
 
 		ControllerImage = GetComponent<UnityEngine.UI.Image> ();
 
-		ControllerImageUnPressedColor = new Color (ControllerImage.color.r,ControllerImage.color.g,ControllerImage.color.b,30.0f / 255.0f);
+		ControllerImageUnPressedColor = new Color (ControllerImage.color.r,ControllerImage.color.g,ControllerImage.color.b,GameConstants.GameControlsUnusedAlpha / 255.0f);
 		ControllerImagePressedColor = ControllerImage.color;
 	
 		ControllerImage.color = ControllerImageUnPressedColor;

@@ -17,7 +17,7 @@ public class LogoSceneController : MonoBehaviour
 
     private IEnumerator WaitToGameStartup()
     {
-        float timer = 1.5f;
+        float timer = GameConstants.TimeOutForLogoScene;
 
         // Counts down by frame time so the wait follows real frame timing rather than a fixed
         // frame count.

@@ -35,13 +35,13 @@ public class MainMenuController : MonoBehaviour
         // request so the next visit shows the menu; any other value than 0 or 1 does neither.
         switch(GameStartupController.Instance.ScreenToDisplay)
         {
-            case 0:
+            case (int)GameConstants.MenuType.MAIN_MENU:
                 MainCam.transform.position = GameConstants.MainMenuScreenCamPos;
                 MainCam.transform.eulerAngles = GameConstants.MainMenuScreenCamOrientation;
-                MainCam.GetComponent<Camera>().fieldOfView = 70;
+                MainCam.GetComponent<Camera>().fieldOfView = GameConstants.MainMenuScreenCamFOV;
                 GetComponent<AudioSource>().Play();
                 break;
-            case 1:
+            case (int)GameConstants.MenuType.PLAYER_SELECTION:
                 gameObject.SetActive(false);
                 SelectionScreen.SetActive(true);
                 GameStartupController.Instance.Reset();

@@ -15,26 +15,26 @@ public class MeshDuplicator : MonoBehaviour {
 		Vector2 [] uvsNew = new Vector2[len*2];
 		Vector3 [] normalsNew = new Vector3[len * 2];
 		
-		for (int part = 0; part < len; part++) {
-			vNew[part] = vNew[part+len] = vertices[part];
-			uvsNew[part] = uvsNew[part+len] = uvs[part];
-			normalsNew[part] = normals[part];
-			normalsNew[part+len] = -normals[part];
+		for (int i = 0; i < len; i++) {
+			vNew[i] = vNew[i+len] = vertices[i];
+			uvsNew[i] = uvsNew[i+len] = uvs[i];
+			normalsNew[i] = normals[i];
+			normalsNew[i+len] = -normals[i];
 		}
 		
 		int[] tris = mesh.triangles;
 		int len2 = tris.Length;
 		int[] trisNew =new int[len2*2];
-		for( int part=0; part<len2; part+=3 ) {
-			trisNew [part] 				= tris[part];
-			trisNew [part+1] 			= tris[part+1];
-			trisNew [part+2] 			= tris[part+2];
+		for( int i=0; i<len2; i+=3 ) {
+			trisNew [i] 				= tris[i];
+			trisNew [i+1] 			= tris[i+1];
+			trisNew [i+2] 			= tris[i+2];
 			// The back triangle swaps its second and third indices to reverse the winding, and
 			// offsets them by len to use the flipped copies.
-			int secondVertexNumber 		= (part+len2);
-			trisNew [secondVertexNumber]	= tris[part]+len;
-			trisNew [secondVertexNumber+2]	= tris[part+1]+len;
-			trisNew [secondVertexNumber+1]	= tris[part+2]+len;
+			int secondVertexNumber 		= (i+len2);
+			trisNew [secondVertexNumber]	= tris[i]+len;
+			trisNew [secondVertexNumber+2]	= tris[i+1]+len;
+			trisNew [secondVertexNumber+1]	= tris[i+2]+len;
 		}
 		
 		mesh.vertices = vNew;

@@ -123,18 +123,14 @@ public abstract class PlayerController : MonoBehaviour
     {
         // Applies gravity over tF to the vertical speed only, then reflects off the floor plane
         // with normal up.
-        Vector3 tmpVector = new Vector3(VFBall.x, VFBall.y - 9.81f * tF, VFBall.z);
-        ballVelocityAfterNextFloorBounce = PhysicUtils.BounceFromPlane(tmpVector, new Vector3(0, 1, 0));
+        Vector3 tmpVector = new Vector3(VFBall.x, VFBall.y - GameConstants.G * tF, VFBall.z);
+        ballVelocityAfterNextFloorBounce = PhysicUtils.BounceFromPlane(tmpVector, GameConstants.N_FLOOR);
     }
 
     public void hitTheBall()
     {
         solverScript.Activate();
-        Vector3 velocityVector = solverScript.getBallVelocity ();
-        // The solver's current velocity is discarded; the stored racquet velocity always replaces
-        // it.
-        velocityVector = VelocitySetInResponseToRacquetHit;
-        solverScript.setBallVelocity(velocityVector);
+        solverScript.setBallVelocity(VelocitySetInResponseToRacquetHit);
     }
 
     //Serve the ball
@@ -162,7 +158,7 @@ public abstract class PlayerController : MonoBehaviour
     public void expendEnergy(float runSpeed)
     {
         //Expend Energy
-        float instantEnergyConsumed = (5f + ((playerCharacteristics.Speed - playerCharacteristics.Stamina) * runSpeed / (playerCharacteristics.Speed * 6.5f / 10f))) * Time.deltaTime;
+        float instantEnergyConsumed = (GameConstants.MinIELoss + ((playerCharacteristics.Speed - playerCharacteristics.Stamina) * runSpeed / (playerCharacteristics.Speed * GameConstants.MaxPlayerRunSpeed / 10f))) * Time.deltaTime;
         float newInstantEnergy = instantEnergy - instantEnergyConsumed;
         // Overall energy drains at a sixth of the instant rate.
         float newOverallEnergy = overallEnergy - (instantEnergyConsumed / 6);
@@ -175,10 +171,10 @@ public abstract class PlayerController : MonoBehaviour
     {
         // Full speed is 0.65 times the Speed stat; below 50 instant energy it scales linearly,
         // e.g. 25 energy halves it and 0 energy stops the player.
-        float speed = 6.5f * playerCharacteristics.Speed / 10.0f;
-        if (instantEnergy < 50f)
+        float speed = GameConstants.MaxPlayerRunSpeed * playerCharacteristics.Speed / 10.0f;
+        if (instantEnergy < GameConstants.InstantEnergyLimitingPercentage)
         {
-            float per = instantEnergy / 50f;
+            float per = instantEnergy / GameConstants.InstantEnergyLimitingPercentage;
 
             speed = speed * per;
         }

@@ -51,7 +51,7 @@ public class PlayerSelectionController : MonoBehaviour {
     public GameObject StadiumSelectionScreenRewardUI;
 
     //List of loaded characters
-    Transform[] loadedCharacters = new Transform[16];
+    Transform[] loadedCharacters = new Transform[GameConstants.TOTAL_CHARACTERS];
 
     /// <summary>
     /// Stays -1 until OnEnable matches the stored human player name; if no prefab name matches,
@@ -65,7 +65,7 @@ public class PlayerSelectionController : MonoBehaviour {
         // selection animates the camera away from this view.
         MainCam.transform.position = GameConstants.PlayerSelectionScreenCamPos;
         MainCam.transform.eulerAngles = GameConstants.PlayerSelectionScreenCamOrientation;
-        MainCam.GetComponent<Camera>().fieldOfView = 40;
+        MainCam.GetComponent<Camera>().fieldOfView = GameConstants.PlayerSelectionScreenCamFOV;
 
         SelectionAudio.Play();
 
@@ -371,7 +371,7 @@ public class PlayerSelectionController : MonoBehaviour {
         NormalRewardVideoAdController.Instance.NormalVideoRewardCompleted();
         //Code for awarding score
         //Score award: 150
-        scoreReward = 150;
+        scoreReward = GameConstants.NormalRewardForVideoAd;
         // The stadium screen's label shows the new total right away, while this screen's label
         // counts up in ScoreAwarded.
         StadiumSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>().text = (GameData.Instance.HumanPlayerScore + scoreReward).ToString();
@@ -379,18 +379,18 @@ public class PlayerSelectionController : MonoBehaviour {
     }
 
     IEnumerator ScoreAwarded() {
-        Text temp = PlayerSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>();
+        Text scoreLabelText = PlayerSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>();
         int score = GameData.Instance.HumanPlayerScore;
         // The total is saved before the count-up starts, so the reward is kept even if the
         // coroutine stops early.
         GameData.Instance.Save(GameData.Instance.HumanPlayerScore + scoreReward);
         // Counts up by 2 each frame, so 150 points takes 75 frames; the final line sets the exact
         // total.
-        for (int i = 0; i < scoreReward; i+=2) {
-            temp.text = (score + i).ToString();
+        for (int i = 0; i < scoreReward; i+=GameConstants.RewardScoreRenderIncrement) {
+            scoreLabelText.text = (score + i).ToString();
             yield return null;
         }
-        temp.text = (score + scoreReward).ToString();
+        scoreLabelText.text = (score + scoreReward).ToString();
     }
 
     private void HandleShowResult(ShowResult result)

@@ -268,7 +268,7 @@ public class StadiumSelectionController : MonoBehaviour
 
     IEnumerator ScoreAwarded()
     {
-        Text temp = StadiumSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>();
+        Text scoreLabelText = StadiumSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>();
         int score = (int)GameData.Instance.HumanPlayerScore;
         // Saves the full total first; the loop below only animates the label.
         GameData.Instance.Save(GameData.Instance.HumanPlayerScore + scoreReward);
@@ -278,11 +278,11 @@ public class StadiumSelectionController : MonoBehaviour
         // total even for odd rewards.
         for (cnter = 0; cnter < scoreReward; cnter = cnter + 2)
         {
-            temp.text = (score + cnter).ToString();
+            scoreLabelText.text = (score + cnter).ToString();
             yield return 0;
         }
 
-        temp.text = (score + scoreReward).ToString();
+        scoreLabelText.text = (score + scoreReward).ToString();
     }
 
     private void HandleShowResult(ShowResult result)

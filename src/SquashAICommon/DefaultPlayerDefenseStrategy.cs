@@ -35,7 +35,7 @@ namespace SquashAICommon
 		{
 			// The ready point is chosen from the bounce indicator's x position: above 3.201 the
 			// left point is used, otherwise the right one.
-			if(playerController.BouncePointIndicator.transform.position.x > 3.201f)
+			if(playerController.BouncePointIndicator.transform.position.x > GameConstants.CourtCenterX)
 			{
 				runTarget.Set(GameConstants.LeftHopPoint.x,GameConstants.LeftHopPoint.z);
 			}
@@ -49,21 +49,21 @@ namespace SquashAICommon
 			EventRouter.Instance.AddListener<Do_Avoidance> (onDoAvoidance);
 
 			bTriggerGetOutOfTheWayOfOpponent = true;
-			runToPointController.setupRun(runTarget, 2.0f);
+			runToPointController.setupRun(runTarget, GameConstants.PlayerRunToPointSpeed);
 			// Checked at once so the first target already avoids the opponent, not only after a
 			// Do_Avoidance event.
 			resetRunTargetIfRequired();
 
 		}
 
-		private void setNewTargetToRun(Vector2 temp)
+		private void setNewTargetToRun(Vector2 newTarget)
 		{
-			runTarget = temp;
+			runTarget = newTarget;
 			// Speed is set back to 1 in case the animator was paused, and the flags are cleared
 			// before init so the run animation is set again for the new target.
 			playerController.AnimatorComponent.speed = 1.0f;
 			animParamController.Reset ();
-			runToPointController.setupRun(runTarget, 2.0f);
+			runToPointController.setupRun(runTarget, GameConstants.PlayerRunToPointSpeed);
 			animParamController.init ();
 		}
 
@@ -93,13 +93,12 @@ namespace SquashAICommon
 
 		protected void resetRunTargetIfRequired()
 		{
-			Vector2 temp = runTarget;
-			temp = AIUtils.SetupAvoidance(playerController,runTarget);
+			Vector2 safeRunTarget = AIUtils.SetupAvoidance(playerController,runTarget);
 			// A new run is started only when avoidance actually moved the target, so an unchanged
 			// target does not restart the run.
-			if(!temp.Equals(runTarget))
+			if(!safeRunTarget.Equals(runTarget))
 			{
-				setNewTargetToRun(temp);
+				setNewTargetToRun(safeRunTarget);
 			}
 		}
 

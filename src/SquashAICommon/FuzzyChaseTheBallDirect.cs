@@ -74,7 +74,7 @@ namespace SquashAICommon
 			Vector2 net_dR = playerController.chaseInitializer.Pb_at_tIntercept - playerCur2DPos;
 			// The run stops 0.7 units short of the ball point along the approach line, e.g. a 3
 			// unit gap gives a 2.3 unit run, leaving room for the swing.
-			Vector2 pb_to_pi  = net_dR.normalized * 0.7f;
+			Vector2 pb_to_pi  = net_dR.normalized * GameConstants.PlayerHitLength;
 			Vector2 runActual = net_dR - pb_to_pi;
 
 			// The chosen point and time are published per side so other logic can read where each
@@ -126,7 +126,7 @@ namespace SquashAICommon
 			{
 				Quaternion rotationTarget = Quaternion.Lerp(playerController.KinematicRigidBody.transform.rotation,
 				                                            targetRotation,
-				                                            3.0f * Time.deltaTime);
+				                                            GameConstants.TurnSmoothing * Time.deltaTime);
 				playerController.KinematicRigidBody.transform.rotation = rotationTarget;
 			}
 

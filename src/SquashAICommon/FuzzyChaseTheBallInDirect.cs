@@ -132,7 +132,7 @@ namespace SquashAICommon
 			lookAt.y = 1.0f;
 			playerController.AnimatorComponent.SetLookAtPosition(lookAt);
 			// Blends the head look toward the ball at a rate of 2 per second of deltaTime.
-			playerController.LookWeight = Mathf.Lerp (playerController.LookWeight, 1.0f, Time.deltaTime* 2.0f);
+			playerController.LookWeight = Mathf.Lerp (playerController.LookWeight, 1.0f, Time.deltaTime* GameConstants.LookAtSmooth);
 			playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
 		}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using SquashGenerics;
 using SquashEvents;
+using AssemblyCSharp;
 
 namespace SquashAICommon
 {
@@ -146,7 +147,7 @@ namespace SquashAICommon
 			Vector3 lookAt = playerController.Ball.GetComponent<Rigidbody>().position; 
 			lookAt.y = 1.0f;
 			playerController.AnimatorComponent.SetLookAtPosition(lookAt);
-			playerController.LookWeight = Mathf.Lerp (playerController.LookWeight, 1.0f, Time.deltaTime* 2.0f);
+			playerController.LookWeight = Mathf.Lerp (playerController.LookWeight, 1.0f, Time.deltaTime* GameConstants.LookAtSmooth);
 			playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
 		}
 		

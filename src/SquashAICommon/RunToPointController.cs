@@ -47,21 +47,20 @@ namespace SquashAICommon
             // runSpeed divides by zero.
             var runTime = dist.magnitude / runSpeed;
 
-            arriveBehaviour.Setup(playerController.KinematicRigidBody.position, target, runTime, 8.0f);
+            arriveBehaviour.Setup(playerController.KinematicRigidBody.position, target, runTime, GameConstants.MaxPlayerRunToPointSpeed);
 
             var current = Vector2.zero;
             current.Set(playerController.KinematicRigidBody.position.x, playerController.KinematicRigidBody.position.z);
             var direction = (target - current).normalized;
-            // Despite the name this is the +x unit axis, the reference direction the heading angle
-            // is measured from.
-            var zero = Vector2.zero;
-            zero.Set(1, 0);
-            var dot = Vector2.Dot(zero, direction);
+            // The +x unit axis, the reference direction the heading angle is measured from.
+            var xAxis = Vector2.zero;
+            xAxis.Set(1, 0);
+            var dot = Vector2.Dot(xAxis, direction);
     
             var newAngle = 0f;
             // Acos alone only gives 0 to 180 degrees; the cross product sign picks the other half,
             // giving a heading from 0 to 360.
-            if (Vector3.Cross(zero, direction).z < 0)
+            if (Vector3.Cross(xAxis, direction).z < 0)
             {
                 newAngle = 360f - (Mathf.Acos(dot) * Mathf.Rad2Deg);
             }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using AssemblyCSharp;
 
 namespace SquashAICommon
 {
@@ -37,11 +38,11 @@ namespace SquashAICommon
 
             if (playerController.bStandingInRightServiceBox)
             {
-                start.Set(playerController.KinematicRigidBody.position.x - 1.0f, playerController.KinematicRigidBody.position.y, playerController.KinematicRigidBody.position.z);
+                start.Set(playerController.KinematicRigidBody.position.x - GameConstants.ServeStartPositionDelta, playerController.KinematicRigidBody.position.y, playerController.KinematicRigidBody.position.z);
             }
             else
             {
-                start.Set(playerController.KinematicRigidBody.position.x + 1.0f, playerController.KinematicRigidBody.position.y, playerController.KinematicRigidBody.position.z);
+                start.Set(playerController.KinematicRigidBody.position.x + GameConstants.ServeStartPositionDelta, playerController.KinematicRigidBody.position.y, playerController.KinematicRigidBody.position.z);
             }
             playerController.KinematicRigidBody.position = start;
         }

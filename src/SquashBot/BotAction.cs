@@ -17,7 +17,7 @@ namespace SquashBot
         public BotAction(PlayerController playerController)
         {
             this.playerController = playerController;
-            animParamController = new AnimationParamController(playerController.AnimatorComponent, new AnimationParamController.setAnimationParams(setAnimationParams), new AnimationParamController.resetAnimationParams(resetAnimationParams));
+            animParamController = new AnimationParamController(playerController.AnimatorComponent, setAnimationParams, resetAnimationParams);
         }
 
         public override void enter()

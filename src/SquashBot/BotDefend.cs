@@ -69,7 +69,7 @@ namespace SquashBot
 
             // Eases the look-at weight toward 1 at a rate of 2 per second; at 60 fps each frame
             // closes about 3% of the remaining gap.
-            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * 2.0f);
+            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * GameConstants.LookAtSmooth);
             playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
         }
 

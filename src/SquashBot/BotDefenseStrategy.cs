@@ -3,7 +3,6 @@ using UnityEngine;
 using SquashAICommon;
 using SquashGenerics;
 using AssemblyCSharp;
-using System.Runtime.CompilerServices;
 
 
 namespace SquashBot
@@ -26,7 +25,7 @@ namespace SquashBot
             
             // Past x 3.201 the fallback is the left hop point, otherwise the right; only its x and
             // z are used.
-            if (playerController.BouncePointIndicator.transform.position.x > 3.201f)
+            if (playerController.BouncePointIndicator.transform.position.x > GameConstants.CourtCenterX)
             {
                 if (runTarget.Equals(Vector2.zero)){
                 runTarget.Set(GameConstants.LeftHopPoint.x,GameConstants.LeftHopPoint.z);
@@ -44,7 +43,7 @@ namespace SquashBot
             EventRouter.Instance.AddListener<SquashEvents.Do_Avoidance>(onDoAvoidance);
             bTriggerGetOutOfTheWayOfOpponent = true;
 
-            runToPointController.setupRun(runTarget, 2.0f);
+            runToPointController.setupRun(runTarget, GameConstants.PlayerRunToPointSpeed);
             resetRunTargetIfRequired();
         }
     }

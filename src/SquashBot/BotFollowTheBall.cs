@@ -4,6 +4,7 @@ using UnityEngine;
 using SquashEvents;
 using SquashAICommon;
 using SquashUtils;
+using AssemblyCSharp;
 
 namespace SquashBot
 {
@@ -98,7 +99,7 @@ namespace SquashBot
             // If the ball sits exactly above the bot the direction is zero and LookRotation gets a
             // zero vector.
             Quaternion newRotation = Quaternion.LookRotation(movement.normalized, Vector3.up);
-            Quaternion actualRotation = Quaternion.Lerp(playerController.KinematicRigidBody.rotation, newRotation, 3f * Time.deltaTime);
+            Quaternion actualRotation = Quaternion.Lerp(playerController.KinematicRigidBody.rotation, newRotation, GameConstants.TurnSmoothing * Time.deltaTime);
             playerController.KinematicRigidBody.rotation = actualRotation;
 
             playerController.KinematicRigidBody.position += movement * Time.deltaTime;

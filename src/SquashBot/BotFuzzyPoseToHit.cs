@@ -2,7 +2,6 @@ using UnityEngine;
 using SquashAICommon;
 using SquashGenerics;
 using AssemblyCSharp;
-using System.Runtime.CompilerServices;
 
 namespace SquashBot
 {

@@ -60,22 +60,22 @@ namespace SquashBot
             shotXSelector.fuzzify(BotSquashShotXDirectionSelectionInputFLVs.BOT_LOCATION_X, playerController.KinematicRigidBody.position.x);
             // Court z is negated before fuzzifying, so the fuzzy sets work on positive depth
             // values; the Z output is negated back.
-            shotZSelector.fuzzify(BotSquashShotZDirectionSelectionInputFLVs.BOT_LOCATION_Z, (double)-playerController.KinematicRigidBody.position.z);
+            shotZSelector.fuzzify(BotSquashShotZDirectionSelectionInputFLVs.BOT_LOCATION_Z, -playerController.KinematicRigidBody.position.z);
             shotZSelector.fuzzify(BotSquashShotZDirectionSelectionInputFLVs.BOT_ENERGY, playerController.InstantEnergy);
             shotXSelector.fuzzify(BotSquashShotXDirectionSelectionInputFLVs.HUMAN_PLAYER_LOCATION_X, PlayersParams.Instance.HumanKinematicRigidBody.transform.position.x);
-            shotXSelector.fuzzify(BotSquashShotXDirectionSelectionInputFLVs.DIFFICULTY_LEVEL, Convert.ToDouble(GameDifficultySettings.Instance.GameDifficulty));
-            shotZSelector.fuzzify(BotSquashShotZDirectionSelectionInputFLVs.HUMAN_PLAYER_LOCATION_Z, (double)-PlayersParams.Instance.HumanKinematicRigidBody.transform.position.z);
+            shotXSelector.fuzzify(BotSquashShotXDirectionSelectionInputFLVs.DIFFICULTY_LEVEL, GameDifficultySettings.Instance.GameDifficulty);
+            shotZSelector.fuzzify(BotSquashShotZDirectionSelectionInputFLVs.HUMAN_PLAYER_LOCATION_Z, -PlayersParams.Instance.HumanKinematicRigidBody.transform.position.z);
 
             float defuzzifiedDirectionX = (float)shotXSelector.deFuzzify(BotSquashShotXDirectionSelectionOutputFLVs.SHOT_DIRECTION_X, DefuzzifyMethod.CENTROID);
             float defuzzifiedDirectionZ = (float)(-shotZSelector.deFuzzify(BotSquashShotZDirectionSelectionOutputFLVs.SHOT_DIRECTION_Z, DefuzzifyMethod.CENTROID));
 
-            Vector3 dirTemp = Vector3.zero;
+            Vector3 bounceLocation = Vector3.zero;
 
             float x = 0;
             float z = 0;
 
             // Random jitter: x in [-1, 1], z in [-1, 0.5], so the bot's aim varies between shots.
-            bool f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2)) ? true : false;
+            bool f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
             if (f)
             {
                 x = UnityEngine.Random.Range(0f, 1f);
@@ -84,7 +84,7 @@ namespace SquashBot
             {
                 x = -(UnityEngine.Random.Range(0f, 1f));
             }
-            f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2)) ? true : false;
+            f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
             if (f)
             {
                 z = UnityEngine.Random.Range(0f, 0.5f);
@@ -99,11 +99,11 @@ namespace SquashBot
             // the pure defuzzified aim is kept.
             if (GameConstants.CourtRect.Contains(p))
             {
-               dirTemp.Set(defuzzifiedDirectionX + x, 0, defuzzifiedDirectionZ + z);
+               bounceLocation.Set(defuzzifiedDirectionX + x, 0, defuzzifiedDirectionZ + z);
             }
             else
             {
-               dirTemp.Set(defuzzifiedDirectionX, 0, defuzzifiedDirectionZ);
+               bounceLocation.Set(defuzzifiedDirectionX, 0, defuzzifiedDirectionZ);
             }
 
             Vector3 ballInterceptionLocation = Vector3.zero;
@@ -111,13 +111,13 @@ namespace SquashBot
            // full 3D contact point.
            ballInterceptionLocation.Set(playerController.chaseInitializer.Pb_at_tIntercept.x, playerController.chaseInitializer.Height_at_tIntercept, playerController.chaseInitializer.Pb_at_tIntercept.y);
 
-            double[] value = new double[5];
-            for (int i = 0; i < 5; i++)
+            double[] value = new double[GameConstants.SupportedShotTypes];
+            for (int i = 0; i < GameConstants.SupportedShotTypes; i++)
             {
                 shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_X, ballInterceptionLocation.x);
-                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_Z, (double)-ballInterceptionLocation.z);
-                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_X, dirTemp.x);
-                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_Z, (double)-dirTemp.z);
+                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_Z, -ballInterceptionLocation.z);
+                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_X, bounceLocation.x);
+                shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_Z, -bounceLocation.z);
                 shotTypes[i].fuzzify(BotSquashShotTypeSelectionInputFLVs.BOT_ENERGY, playerController.InstantEnergy);
                 value[i] = shotTypes[i].deFuzzify(BotSquashShotTypeSelectionOutputFLVs.SHOT_DESIRABILITY, DefuzzifyMethod.CENTROID);
             }
@@ -146,17 +146,17 @@ namespace SquashBot
                     {
                         defuzzifiedPower = PhysicUtils.AdjustHitPowerForStraightHit(defuzzifiedPower);
                     }
-                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_StraightFrontWallHit(ballInterceptionLocation, defuzzifiedPower, dirTemp);
+                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_StraightFrontWallHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 1:
                     defuzzifiedPower = 0.2f;
                     defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
-                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall1BoastHit(ballInterceptionLocation, defuzzifiedPower, dirTemp);
+                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall1BoastHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 2:
                     defuzzifiedPower = 0.2f;
                     defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
-                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall2BoastHit(ballInterceptionLocation, defuzzifiedPower, dirTemp);
+                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall2BoastHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 3:
                     defuzzifiedPower = 0.3f;
@@ -173,7 +173,7 @@ namespace SquashBot
                     {
                         defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
                     }
-                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall1(ballInterceptionLocation, defuzzifiedPower, dirTemp);
+                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall1(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 4:
                     defuzzifiedPower = 0.3f;
@@ -189,7 +189,7 @@ namespace SquashBot
                     {
                         defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
                     }
-                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall2(ballInterceptionLocation, defuzzifiedPower, dirTemp);
+                    ballReturnVelocity = AIUtils.DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall2(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
             }
            
@@ -217,7 +217,7 @@ namespace SquashBot
                     // Volleys are hit as soon as the ball comes in range, but only when the
                     // intercept z lies beyond -5.494; otherwise the shot waits for the release
                     // event.
-                    if(playerController.chaseInitializer.Pb_at_tIntercept.y > -5.494f)
+                    if(playerController.chaseInitializer.Pb_at_tIntercept.y > GameConstants.CourtCenterZ)
                     {
                         // Cleared before returning so the later release event does not hit the
                         // ball a second time.
@@ -228,7 +228,7 @@ namespace SquashBot
             }
         }
 
-        void onBallOutOFHitRange(Ball_OutOfRangeOf_Bot inRangeEvent)
+        void onBallOutOFHitRange(Ball_OutOfRangeOf_Bot outOfRangeEvent)
         {
             onBallOutOFHitRange();
         }

@@ -191,7 +191,7 @@ namespace SquashBot
 	        playerController.AnimatorComponent.SetLookAtPosition(point);
 	        // Eases the look weight toward 1 at a rate of 2 per second, so the head turns smoothly
 	        // instead of snapping.
-	        playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1, Time.deltaTime * 2);
+	        playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1, Time.deltaTime * GameConstants.LookAtSmooth);
 
 	        playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
 	    }
@@ -225,7 +225,7 @@ namespace SquashBot
 			// returning RUN_TO_POINT.
 			Vector2 point = playerController.runToPoint;
 
-		    runToPointController.setupRun(point, 2f);
+		    runToPointController.setupRun(point, GameConstants.PlayerRunToPointSpeed);
 		}
 
 		public override Enum checkTransitions()
