@@ -1,4 +1,3 @@
-using System;
 using FuzzyLogic;
 using UnityEngine;
 
@@ -53,154 +52,153 @@ namespace SquashBot {
 		{
 			
 			//Output
-			FuzzyVariable shotDesirable = createFLV ((Enum)BotSquashShotTypeSelectionOutputFLVs.SHOT_DESIRABILITY);
+			FuzzyVariable shotDesirable = createFLV (BotSquashShotTypeSelectionOutputFLVs.SHOT_DESIRABILITY);
 
 			// The three desirability sets overlap by half, so any value from 0 to 100 belongs to
 			// at least one set. The peaks are at 25, 50 and 75.
-			SHOT_UNDESIRABLE = shotDesirable.AddLeftShoulderSet ((Enum)DESIRABILITY.UNDESIRABLE, 0, 25, 50);
-			SHOT_DESIRABLE = shotDesirable.AddTriangularSet ((Enum)DESIRABILITY.DESIRABLE, 25, 50, 75);
-			SHOT_VERY_DESIRABLE = shotDesirable.AddRightShoulderSet ((Enum)DESIRABILITY.VERY_DESIRABLE, 50, 75, 100);
+			SHOT_UNDESIRABLE = shotDesirable.AddLeftShoulderSet (DESIRABILITY.UNDESIRABLE, 0, 25, 50);
+			SHOT_DESIRABLE = shotDesirable.AddTriangularSet (DESIRABILITY.DESIRABLE, 25, 50, 75);
+			SHOT_VERY_DESIRABLE = shotDesirable.AddRightShoulderSet (DESIRABILITY.VERY_DESIRABLE, 50, 75, 100);
 			
 			//Opponent CourtLocation x/z
-			FuzzyVariable oppCourtLocX = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_X);
+			FuzzyVariable oppCourtLocX = createFLV(BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_X);
 			
 			// X sets cover 0 to 6.402. Adjacent sets overlap, with CENTERX peaking at 3.201, which
 			// is half of 6.402.
-			IL_EL = oppCourtLocX.AddLeftShoulderSet ((Enum)COURT_LOCATION_X.EL, 
+			IL_EL = oppCourtLocX.AddLeftShoulderSet (COURT_LOCATION_X.EL, 
 			                                	   0, 
 			                                  	   0, 
 			                                 	   1.6005f
 			                                  	);
 			
-			IL_L = oppCourtLocX.AddTrapezoidalSet ((Enum)COURT_LOCATION_X.L, 
+			IL_L = oppCourtLocX.AddTrapezoidalSet (COURT_LOCATION_X.L, 
 			                               0, 
 			                               1.6005f, 
 			                               2.7010f,
 			                               3.2010f
 			                                  );
 			
-			IL_CENTERX = oppCourtLocX.AddTriangularSet ((Enum)COURT_LOCATION_X.CENTERX, 
+			IL_CENTERX = oppCourtLocX.AddTriangularSet (COURT_LOCATION_X.CENTERX, 
 			                                   2.7010f,
 			                                   3.2010f,
 			                                   3.701f
 			                                );
 
 			
-			IL_R = oppCourtLocX.AddTrapezoidalSet ((Enum)COURT_LOCATION_X.R, 
+			IL_R = oppCourtLocX.AddTrapezoidalSet (COURT_LOCATION_X.R, 
 			                             3.2010f, 
 			                             3.701f,  
 			                             4.8015f,
 			                             6.402f
 			                           );
 			
-			IL_ER = oppCourtLocX.AddRightShoulderSet ((Enum)COURT_LOCATION_X.ER,
+			IL_ER = oppCourtLocX.AddRightShoulderSet (COURT_LOCATION_X.ER,
 			                                 4.8015f, 
 			                                 6.402f,
 			                                 6.402f
 			                               );
 			
-			FuzzyVariable oppCourtLocZ = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_Z);
+			FuzzyVariable oppCourtLocZ = createFLV(BotSquashShotTypeSelectionInputFLVs.INTERCEPTION_LOCATION_Z);
 			
 			// Z sets cover 0 to 9.754. CENTERZ peaks at 5.494 and is only 1.0 wide at its base.
-			IL_EF = oppCourtLocZ.AddLeftShoulderSet ((Enum)COURT_LOCATION_Z.EF, 
+			IL_EF = oppCourtLocZ.AddLeftShoulderSet (COURT_LOCATION_Z.EF, 
 			                         0, 
 			                         0, 
 			                         2.747f
 			                        );
 			
-			IL_F = oppCourtLocZ.AddTrapezoidalSet ((Enum)COURT_LOCATION_Z.F, 
+			IL_F = oppCourtLocZ.AddTrapezoidalSet (COURT_LOCATION_Z.F, 
 			                       0, 
 			                       2.747f, 
 			                       4.994f,
 			                       5.494f
 			                      );
 			
-			IL_CENTERZ = oppCourtLocZ.AddTriangularSet ((Enum)COURT_LOCATION_Z.CENTERZ, 
+			IL_CENTERZ = oppCourtLocZ.AddTriangularSet (COURT_LOCATION_Z.CENTERZ, 
 			                           4.994f,
 			                           5.494f,
 			                           5.994f
 			                        );
 			
-			IL_B = oppCourtLocZ.AddTrapezoidalSet ((Enum)COURT_LOCATION_Z.B, 
+			IL_B = oppCourtLocZ.AddTrapezoidalSet (COURT_LOCATION_Z.B, 
 			                       5.494f, 
 			                       5.994f, 
 			                       8.241f, 
 			                       9.754f
 			                      );
 			
-			IL_EB = oppCourtLocZ.AddRightShoulderSet ((Enum)COURT_LOCATION_Z.EB, 
+			IL_EB = oppCourtLocZ.AddRightShoulderSet (COURT_LOCATION_Z.EB, 
 			                          8.241f, 
 			                          9.754f, 
 			                          9.754f
 			                        );
 			
-			// Despite its name, this variable holds bounce X; the variable at 573 holds bounce Z.
-			FuzzyVariable bounceCourtLocZ = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_X);
+			FuzzyVariable bounceCourtLocX = createFLV(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_X);
 			
 			// Bounce sets reuse the interception breakpoints, so the same court zones apply to
 			// both.
-			BO_EL = bounceCourtLocZ.AddLeftShoulderSet ((Enum)COURT_LOCATION_X.EL, 
+			BO_EL = bounceCourtLocX.AddLeftShoulderSet (COURT_LOCATION_X.EL, 
 			                                 	   0, 
 			                                  	   0, 
 			                                 	   1.6005f
 			                                  	);
 			
-			BO_L = bounceCourtLocZ.AddTrapezoidalSet ((Enum)COURT_LOCATION_X.L, 
+			BO_L = bounceCourtLocX.AddTrapezoidalSet (COURT_LOCATION_X.L, 
 			                               0, 
 			                               1.6005f, 
 			                               2.7010f,
 			                               3.2010f
 			                                  );
 			
-			BO_CENTERX = bounceCourtLocZ.AddTriangularSet ((Enum)COURT_LOCATION_X.CENTERX, 
+			BO_CENTERX = bounceCourtLocX.AddTriangularSet (COURT_LOCATION_X.CENTERX, 
 			                                   2.7010f,
 			                                   3.2010f,
 			                                   3.701f
 			                                );
 
 			
-			BO_R = bounceCourtLocZ.AddTrapezoidalSet ((Enum)COURT_LOCATION_X.R, 
+			BO_R = bounceCourtLocX.AddTrapezoidalSet (COURT_LOCATION_X.R, 
 			                             3.2010f, 
 			                             3.701f,  
 			                             4.8015f,
 			                             6.402f
 			                           );
 			
-			BO_ER = bounceCourtLocZ.AddRightShoulderSet ((Enum)COURT_LOCATION_X.ER,
+			BO_ER = bounceCourtLocX.AddRightShoulderSet (COURT_LOCATION_X.ER,
 			                                 4.8015f, 
 			                                 6.402f,
 			                                 6.402f
 			                               );
 			
-			FuzzyVariable bounceCourtLocX = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_Z);
+			FuzzyVariable bounceCourtLocZ = createFLV(BotSquashShotTypeSelectionInputFLVs.BOUNCE_LOCATION_Z);
 			
-			BO_EF = bounceCourtLocX.AddLeftShoulderSet ((Enum)COURT_LOCATION_Z.EF, 
+			BO_EF = bounceCourtLocZ.AddLeftShoulderSet (COURT_LOCATION_Z.EF, 
 			                         0, 
 			                         0, 
 			                         2.747f
 			                        );
 			
-			BO_F = bounceCourtLocX.AddTrapezoidalSet ((Enum)COURT_LOCATION_Z.F, 
+			BO_F = bounceCourtLocZ.AddTrapezoidalSet (COURT_LOCATION_Z.F, 
 			                       0, 
 			                       2.747f, 
 			                       4.994f,
 			                       5.494f
 			                      );
 			
-			BO_CENTERZ = bounceCourtLocX.AddTriangularSet ((Enum)COURT_LOCATION_Z.CENTERZ, 
+			BO_CENTERZ = bounceCourtLocZ.AddTriangularSet (COURT_LOCATION_Z.CENTERZ, 
 			                           4.994f,
 			                           5.494f,
 			                           5.994f
 			                        );
 			
-			BO_B = bounceCourtLocX.AddTrapezoidalSet ((Enum)COURT_LOCATION_Z.B, 
+			BO_B = bounceCourtLocZ.AddTrapezoidalSet (COURT_LOCATION_Z.B, 
 			                       5.494f, 
 			                       5.994f, 
 			                       8.241f, 
 			                       9.754f
 			                      );
 			
-			BO_EB = bounceCourtLocX.AddRightShoulderSet ((Enum)COURT_LOCATION_Z.EB, 
+			BO_EB = bounceCourtLocZ.AddRightShoulderSet (COURT_LOCATION_Z.EB, 
 			                          8.241f, 
 			                          9.754f, 
 			                          9.754f
@@ -208,17 +206,17 @@ namespace SquashBot {
 
 
 			//Bot energy
-			FuzzyVariable botEnergy = createFLV((Enum)BotSquashShotTypeSelectionInputFLVs.BOT_ENERGY);
+			FuzzyVariable botEnergy = createFLV(BotSquashShotTypeSelectionInputFLVs.BOT_ENERGY);
 			
-			ENERGY_LOW = botEnergy.AddLeftShoulderSet    ((Enum)ENERGY.LOW, 
+			ENERGY_LOW = botEnergy.AddLeftShoulderSet    (ENERGY.LOW, 
 			                                    0, 25, 50
 			                                   );
 			
-			ENERGY_MEDIUM = botEnergy.AddTriangularSet ((Enum)ENERGY.MEDIUM, 
+			ENERGY_MEDIUM = botEnergy.AddTriangularSet (ENERGY.MEDIUM, 
 			                                   25, 50, 75
 			                                  );
 			
-			ENERGY_HIGH = botEnergy.AddRightShoulderSet   ((Enum)ENERGY.HIGH,
+			ENERGY_HIGH = botEnergy.AddRightShoulderSet   (ENERGY.HIGH,
 			                                     50, 75, 100
 			                                    );
 

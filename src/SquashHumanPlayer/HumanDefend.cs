@@ -48,7 +48,7 @@ namespace SquashHumanPlayer
             {
                 return ballHitResponseController.ExitToReadyIdle();
             }
-            return (Enum)ID;
+            return ID;
         }
 
         public override void FixedUpdate()
@@ -73,7 +73,7 @@ namespace SquashHumanPlayer
             // Fixed height of 1, so the head stays level whatever the rigidbody's y is.
             lookTargetPosition.y = 1f;
             playerController.AnimatorComponent.SetLookAtPosition(lookTargetPosition);
-            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * 2f);
+            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * GameConstants.LookAtSmooth);
             playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
         }
 

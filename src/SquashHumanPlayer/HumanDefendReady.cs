@@ -45,7 +45,7 @@ namespace SquashHumanPlayer
             {
                 return ballHitResponseController.ExitToDefend();
             }
-            return (Enum)ID;
+            return ID;
         }
 
         public override void exit()

@@ -33,8 +33,8 @@ namespace SquashHumanPlayer
         /// </summary>
         public HumanFuzzyTryToReturnTheBall(PlayerController playerController) : base(playerController, false)
         {
-            HumanPlayerController temp = playerController as HumanPlayerController;
-            joystick = temp.joystick;
+            HumanPlayerController humanPlayerController = playerController as HumanPlayerController;
+            joystick = humanPlayerController.joystick;
         }
 
         public override void init()
@@ -114,7 +114,7 @@ namespace SquashHumanPlayer
             {
                 // The volley fires only if the predicted intercept height is above -5.494 and an
                 // aim exists; otherwise it falls through to the release event.
-                if (playerController.chaseInitializer.Pb_at_tIntercept.y > -5.494f && !hitDir.Equals(Vector3.zero))
+                if (playerController.chaseInitializer.Pb_at_tIntercept.y > GameConstants.CourtCenterZ && !hitDir.Equals(Vector3.zero))
                 {
                     // Cleared first so a later release event cannot return the same ball again.
                     ballInRange = false;
@@ -123,7 +123,7 @@ namespace SquashHumanPlayer
             }
         }
 
-        private void onBallOutOFHitRange(Ball_OutOfRangeOf_Human inRangeEvent)
+        private void onBallOutOFHitRange(Ball_OutOfRangeOf_Human outOfRangeEvent)
         {
             onBallOutOFHitRange();
         }
@@ -153,16 +153,16 @@ namespace SquashHumanPlayer
             playerController.ShotEffectEmitter.transform.position = ballPos;
             playerController.ShotEffectEmitter.GetComponent<ParticleSystem>().Play();
 
-            HumanPlayerController temp = playerController as HumanPlayerController;
+            HumanPlayerController humanPlayerController = playerController as HumanPlayerController;
             // Power is the button multiplier times a base that grows with HitPower from 1 to 10;
             // at HitPower 1 the adjust term is zero, and at 11 the full MinHitPowerAdjust is
             // added.
-            playerController.prepareToHitTheBall(hitDir.normalized, temp.PowerMultiplier * (GameConstants.MinHitPower[0] + GameConstants.MinHitPowerAdjust * (playerController.PlayerStats.HitPower - 1f) / (10f)));
+            playerController.prepareToHitTheBall(hitDir.normalized, humanPlayerController.PowerMultiplier * (GameConstants.MinHitPower[0] + GameConstants.MinHitPowerAdjust * (playerController.PlayerStats.HitPower - 1f) / (10f)));
             // prepareToHitTheBall must run first so hitTheBall uses the new direction and power.
             playerController.hitTheBall();
 
             //Reset the PowerButton's Power Progress properties
-            temp.resetHitPower();
+            humanPlayerController.resetHitPower();
 
             //Time To Wait
             currentTransition = HumanActions.DEFEND_READY;

@@ -37,9 +37,9 @@ namespace SquashHumanPlayer
             }
             if(bBotStartedServe)
             {
-                return (System.Enum)HumanActions.READYIDLE;
+                return HumanActions.READYIDLE;
             }
-            return (System.Enum)this.ID;
+            return this.ID;
         }
 
         /// <summary>

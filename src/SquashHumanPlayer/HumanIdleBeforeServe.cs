@@ -12,7 +12,7 @@ namespace SquashHumanPlayer
     public class HumanIdleBeforeServe : HumanAction
     {
         private bool bStartServe;
-        private HumanPlayerController temp;
+        private HumanPlayerController humanPlayerController;
         private float powerMultiplierMinOrig;
         private float powerMultiplierMaxOrig;
         private float powerMultiplierMinForServe;
@@ -24,7 +24,7 @@ namespace SquashHumanPlayer
         public HumanIdleBeforeServe(PlayerController playerController) : base(playerController)
         {
             ID = HumanActions.IDLE_BEFORE_SERVE;
-            temp = playerController as HumanPlayerController;
+            humanPlayerController = playerController as HumanPlayerController;
         }
 
         public override void enter()
@@ -34,13 +34,13 @@ namespace SquashHumanPlayer
             playerController.Ball.gameObject.SetActive(false);
             bStartServe = false;
 
-            powerMultiplierMinOrig = temp.PowerMultiplierMin;
-            powerMultiplierMaxOrig = temp.PowerMultiplierMax;
+            powerMultiplierMinOrig = humanPlayerController.PowerMultiplierMin;
+            powerMultiplierMaxOrig = humanPlayerController.PowerMultiplierMax;
             powerMultiplierMinForServe = 1f;
             // The max is the ratio of max to min serve power at this HitPower, so with a min
             // multiplier of 1 the button covers min to max serve power.
             powerMultiplierMaxForServe = (GameConstants.MaxServeHitPower[0] + GameConstants.MaxServeHitPowerAdjust * ((playerController.PlayerStats.HitPower - 1f) / (10f))) / (GameConstants.MinServeHitPower[0] + GameConstants.MinServeHitPowerAdjust * ((playerController.PlayerStats.HitPower - 1f) / (10f)));
-            temp.setPowerParams(powerMultiplierMinForServe, powerMultiplierMaxForServe);
+            humanPlayerController.setPowerParams(powerMultiplierMinForServe, powerMultiplierMaxForServe);
         }
 
         public override System.Enum checkTransitions()
@@ -67,7 +67,7 @@ namespace SquashHumanPlayer
                 case ControlSettings.ControlType.SWIPE:
                     // A press on the power button must not also start the serve, so only taps away
                     // from it count.
-                    if (!temp.SwipePadPowerButton.Pressed && Input.GetMouseButtonDown(0))
+                    if (!humanPlayerController.SwipePadPowerButton.Pressed && Input.GetMouseButtonDown(0))
                     {
                         bStartServe = true;
                         OnStartServe();
@@ -75,7 +75,7 @@ namespace SquashHumanPlayer
                     break;
 
                 case ControlSettings.ControlType.GAMEPAD:
-                    if (!temp.GamePadPowerButton.Pressed && Input.GetMouseButtonDown(0))
+                    if (!humanPlayerController.GamePadPowerButton.Pressed && Input.GetMouseButtonDown(0))
                     {
                         bStartServe = true;
                         OnStartServe();
@@ -93,17 +93,17 @@ namespace SquashHumanPlayer
         public void OnStartServe()
         {
             //IMPORTANT:CHANGE THE POWERBUTTON AS WELL!!!!!!!!
-            temp.setPowerParams(powerMultiplierMinOrig, powerMultiplierMaxOrig);
+            humanPlayerController.setPowerParams(powerMultiplierMinOrig, powerMultiplierMaxOrig);
             // The power button panel is hidden during the serve; HumanServe shows it again once
             // the ball is served.
             switch (ControlSettings.Instance.controlType)
             {
                 case ControlSettings.ControlType.SWIPE:
-                    temp.SwipePadPowerButton.gameObject.transform.parent.gameObject.SetActive(false);
+                    humanPlayerController.SwipePadPowerButton.gameObject.transform.parent.gameObject.SetActive(false);
                     break;
 
                 case ControlSettings.ControlType.GAMEPAD:
-                    temp.GamePadPowerButton.gameObject.transform.parent.gameObject.SetActive(false);
+                    humanPlayerController.GamePadPowerButton.gameObject.transform.parent.gameObject.SetActive(false);
                     break;
 
                 default:

@@ -37,9 +37,9 @@ namespace SquashHumanPlayer
             playerController.setEnergy(playerController.OverallEnergy, 100);
             // Root motion lets the lose animation move the body; exit turns it off again.
             playerController.AnimatorComponent.applyRootMotion = true;
-            HumanPlayerController temp = playerController as HumanPlayerController;
+            HumanPlayerController humanPlayerController = playerController as HumanPlayerController;
             //Reset the PowerButton's Power Progress properties
-            temp.resetHitPower();
+            humanPlayerController.resetHitPower();
         }
 
         public override System.Enum checkTransitions()

@@ -12,7 +12,7 @@ namespace SquashHumanPlayer
     public abstract class HumanReady : HumanAction
     {
         //Ref to the human player controller
-        protected HumanPlayerController temp;
+        protected HumanPlayerController humanPlayerController;
         //Ref: Bot returned
         protected bool bBotReturnedTheBall;
         protected Joystick joystick;
@@ -23,8 +23,8 @@ namespace SquashHumanPlayer
 
         public HumanReady(PlayerController playerController, DefaultBallHitResponseController ballHitResponseController) : base(playerController)
         {
-            temp = playerController as HumanPlayerController;
-            joystick = temp.joystick;
+            humanPlayerController = playerController as HumanPlayerController;
+            joystick = humanPlayerController.joystick;
             this.ballHitResponseController = ballHitResponseController;
         }
 
@@ -99,7 +99,7 @@ namespace SquashHumanPlayer
             {
                 case ControlSettings.ControlType.SWIPE:
                     // Taps on the power button are not used as run targets.
-                    if (!temp.SwipePadPowerButton.Pressed)
+                    if (!humanPlayerController.SwipePadPowerButton.Pressed)
                     {
                         //Check if the user taps the area in front of the human player
                         tap = InputUtils.GetTapPositionXZ();

@@ -51,7 +51,7 @@ namespace SquashHumanPlayer
                     exitToAvoidCollisionWithOpponent = false;
                 }
             }
-            return (System.Enum)ID;
+            return ID;
         }
 
         void onDoAvoidance(SquashEvents.Do_Avoidance evt)
@@ -78,7 +78,7 @@ namespace SquashHumanPlayer
             playerController.AnimatorComponent.SetLookAtPosition(lookTargetPosition);
             // Eases the weight toward 1. At 60 fps, each frame closes about 3.3% of the remaining
             // gap.
-            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * 2f);
+            playerController.LookWeight = Mathf.Lerp(playerController.LookWeight, 1.0f, Time.deltaTime * AssemblyCSharp.GameConstants.LookAtSmooth);
             playerController.AnimatorComponent.SetLookAtWeight(playerController.LookWeight);
         }
 

@@ -25,7 +25,7 @@ namespace SquashHumanPlayer
             // Set by the state that sent us here, for example HumanReadyIdle when it avoids the
             // opponent.
             Vector2 runToPoint = playerController.runToPoint;
-            runToPointController.setupRun(runToPoint, 2f); 
+            runToPointController.setupRun(runToPoint, AssemblyCSharp.GameConstants.PlayerRunToPointSpeed); 
         }
 
         public override System.Enum checkTransitions()
@@ -42,7 +42,7 @@ namespace SquashHumanPlayer
                 return ballHitResponseController.ExitToReadyIdle();
             }
 
-            return (System.Enum)ID;
+            return ID;
         }
 
         public override void FixedUpdate()
@@ -56,13 +56,13 @@ namespace SquashHumanPlayer
             Vector2 req = SquashUtils.InputUtils.GetTapPositionXZ();
             // A zero vector means no tap, so a tap exactly at the court origin is ignored. Taps on
             // the power button are not used as run targets, as in the ready states.
-            if(req != Vector2.zero && !temp.SwipePadPowerButton.Pressed)
+            if(req != Vector2.zero && !humanPlayerController.SwipePadPowerButton.Pressed)
             {
                 // Retarget mid-run. Restore normal animator speed, reset the anim params, set up
                 // the new run, then re-init the params, in that order.
                 playerController.AnimatorComponent.speed = 1f;
                 animParamController.Reset();
-                runToPointController.setupRun(req, 2f);
+                runToPointController.setupRun(req, AssemblyCSharp.GameConstants.PlayerRunToPointSpeed);
                 animParamController.init();   
             }
         }

@@ -13,7 +13,7 @@ namespace SquashHumanPlayer
         //Performs the serve
         private ServeController serveController;
         //Ref to the human player controller
-        private HumanPlayerController temp;
+        private HumanPlayerController humanPlayerController;
         //When the user really swipes the end of his finger movement
         private bool swipeStarted;
         Vector3 startPos = Vector3.zero;
@@ -25,10 +25,10 @@ namespace SquashHumanPlayer
             ID = HumanActions.SERVE;
             // One serve controller per state instance; enter re-inits it for each serve.
             serveController = new ServeController(playerController);
-            temp = playerController as HumanPlayerController;
-            joystick = temp.joystick;
+            humanPlayerController = playerController as HumanPlayerController;
+            joystick = humanPlayerController.joystick;
             //Reset
-            temp.serveHitDir = Vector3.zero;
+            humanPlayerController.serveHitDir = Vector3.zero;
         }
 
         //Human Players can serve directly,they are not even forced to do so,don't need to wait
@@ -41,11 +41,11 @@ namespace SquashHumanPlayer
                 switch (ControlSettings.Instance.controlType)
                 {
                     case ControlSettings.ControlType.SWIPE:
-                        temp.SwipePadPowerButton.gameObject.transform.parent.gameObject.SetActive(true);
+                        humanPlayerController.SwipePadPowerButton.gameObject.transform.parent.gameObject.SetActive(true);
                         break;
 
                     case ControlSettings.ControlType.GAMEPAD:
-                        temp.GamePadPowerButton.gameObject.transform.parent.gameObject.SetActive(true);
+                        humanPlayerController.GamePadPowerButton.gameObject.transform.parent.gameObject.SetActive(true);
                         break;
 
                     default:
@@ -86,13 +86,13 @@ namespace SquashHumanPlayer
                             {
                                 // The aim is kept on the controller so the serve controller can
                                 // read it.
-                                temp.serveHitDir = PhysicUtils.Get3DDirection(startPos, endPos);
+                                humanPlayerController.serveHitDir = PhysicUtils.Get3DDirection(startPos, endPos);
                             }
                         }
                     }
                     break;
                 case ControlSettings.ControlType.GAMEPAD:
-                    temp.serveHitDir = InputUtils.GetMovementSpeed(joystick);
+                    humanPlayerController.serveHitDir = InputUtils.GetMovementSpeed(joystick);
                     break;
             }
         }

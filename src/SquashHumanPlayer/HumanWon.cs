@@ -38,9 +38,9 @@ namespace SquashHumanPlayer
             //Refresh the player's energy for the next point
             playerController.setEnergy(playerController.OverallEnergy, 100);
             playerController.AnimatorComponent.applyRootMotion = true;
-            HumanPlayerController temp = playerController as HumanPlayerController;
+            HumanPlayerController humanPlayerController = playerController as HumanPlayerController;
             //Reset the PowerButton's Power Progress properties
-            temp.resetHitPower();
+            humanPlayerController.resetHitPower();
         }
 
         public override System.Enum checkTransitions()

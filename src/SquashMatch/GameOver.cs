@@ -56,7 +56,7 @@ namespace SquashMatch
         }
 
         /// <summary>
-        /// <para>Reset class constiables, ready for start.</para>
+        /// <para>Reset class variables, ready for start.</para>
         /// </summary>
         public override void enter() {
             // The match controller is notified before stars and scores are read.
@@ -271,7 +271,7 @@ namespace SquashMatch
             int i = 0;
             while (i < starsAwarded)
             {
-                float timer = 0.3f;
+                float timer = GameConstants.TimeGapForStarsRender;
                 // Because the test is >= rather than >, up to one extra frame can pass beyond 0.3
                 // s.
                 while (timer >= 0f)
@@ -289,12 +289,12 @@ namespace SquashMatch
             // Counts up by 10 each frame, then lands on the exact total. For example, initialScore
             // 60 and extraScore 35 show 70, 80 and 90, then 95. With extraScore 10 or less it
             // jumps straight to the total.
-            int i = 10;
+            int i = GameConstants.ScoreandBonusRenderIncrement;
             while (i < extraScore)
             {
                 matchController.FinalScore.text = (initialScore + i).ToString();
                 yield return 0;
-                i += 10;
+                i += GameConstants.ScoreandBonusRenderIncrement;
             }
             matchController.FinalScore.text = (initialScore + extraScore).ToString();
             // Bonus counting starts only after the score count has finished.
@@ -305,12 +305,12 @@ namespace SquashMatch
         {
             // Uses the same step of 10. For example, bonus 25 shows 10 and 20, then 25, and a
             // bonus of 0 shows 0 at once.
-            int i = 10;
+            int i = GameConstants.ScoreandBonusRenderIncrement;
             while (i < bonus)
             {
                 matchController.Bonus.text = i.ToString();
                 yield return 0;
-                i += 10;
+                i += GameConstants.ScoreandBonusRenderIncrement;
             }
             matchController.Bonus.text = bonus.ToString();
         }
@@ -324,14 +324,14 @@ namespace SquashMatch
             if (matchController.BotWonTheRally)
             {
                 // A loss pays a flat 150 points.
-                finalScoreReward = 150;
+                finalScoreReward = GameConstants.OnLoseRewardForVideoAd;
                 GameData.Instance.Save(GameData.Instance.HumanPlayerScore + finalScoreReward);
             }
             else
             {
                 // A win pays double the base points, plus extra and bonus again. For example, 60,
                 // 30 and 20 add 120 + 30 + 20 = 170.
-                finalScoreReward = initialScore * 2;
+                finalScoreReward = initialScore * GameConstants.OnWinRewardMultiplierForVideoAd;
                 GameData.Instance.Save(GameData.Instance.HumanPlayerScore + finalScoreReward + extraScore + bonus);
             }
             matchController.StartCoroutine(FinalScoreAwarded());
@@ -345,7 +345,7 @@ namespace SquashMatch
             {
                 matchController.FinalScore.text = i.ToString();
                 yield return 0;
-                i += 2;
+                i += GameConstants.RewardScoreRenderIncrement;
             }
             matchController.FinalScore.text = finalScoreReward.ToString();
         }

@@ -56,7 +56,7 @@ namespace SquashMatch
         }
         
         /// <summary>
-        /// Reset class constiables, ready for start.
+        /// Reset class variables, ready for start.
         /// </summary>
         public override void enter() {
             bDone = false;
