@@ -191,7 +191,7 @@ public class SquashMatchController : MonoBehaviour
 		}
 		else  
 		{
-			Transform	newStadiumPrefab	=	(Transform)GameObject.Instantiate(StadiumPrefab.transform);
+			Transform	newStadiumPrefab	=	GameObject.Instantiate(StadiumPrefab.transform);
 			Transform	tempBackWallTransform	=	newStadiumPrefab.Find("SquashCourt_Final1/Squash_Court_Back_Wall");
 			tempBackWallTransform.gameObject.SetActive(false);
 			bgAudio	=	null;
@@ -275,11 +275,11 @@ public class SquashMatchController : MonoBehaviour
 		// The human's accumulated score picks a difficulty band, checked as min inclusive and max
 		// exclusive. If no band of the five matches, the rate and hold time stay 0 and the meter
 		// never rises.
-		int CurrentRungIndex	=	GameData.Instance.HumanPlayerScore;
+		int humanPlayerScore	=	GameData.Instance.HumanPlayerScore;
 		for(int i = 0; i < 5; ++i)
 		{
-			if(	CurrentRungIndex >= GameConstants.DifficultySelectionRanges[i].min &&
-				CurrentRungIndex < GameConstants.DifficultySelectionRanges[i].max
+			if(	humanPlayerScore >= GameConstants.DifficultySelectionRanges[i].min &&
+				humanPlayerScore < GameConstants.DifficultySelectionRanges[i].max
 			)
 			{
 				// Per-second rate that fills the meter from 0 to 100 in secondsToBecomeInsane; for

@@ -15,7 +15,7 @@ public class SquashMatchIntroController : MonoBehaviour
 	void OnEnable()
 	{
 		GameObject StadiumPrefab	=	Resources.Load("Prefabs/Stadiums/" + (SquashMatchParams.Instance.CurrentStadium + 1)) as GameObject;               
-		Transform	newStadiumPrefab	=	(Transform)GameObject.Instantiate(StadiumPrefab.transform);
+		Transform	newStadiumPrefab	=	GameObject.Instantiate(StadiumPrefab.transform);
 		animParamController	=	new AnimationParamController(
 			ScreenFaderWithLoading.Instance.FaderObject.GetComponent<Animator>(), 
 			setAnimationParams, 

@@ -28,7 +28,7 @@ public class StadiumSelectionController : MonoBehaviour
 	/// Holds one clone per prefab in prefab order; created in OnEnable and destroyed in OnDisable,
 	/// so it is only filled while enabled.
 	/// </summary>
-	private Transform[] loadedStadiums				= new Transform[5];
+	private Transform[] loadedStadiums				= new Transform[GameConstants.TotalStadiums];
 	
 	/// <summary>
 	/// Stays -1 if no prefab name matches CurrentStadium, and Next, Prev and Buy would then index
@@ -50,7 +50,7 @@ public class StadiumSelectionController : MonoBehaviour
     void OnEnable()
     {	
         // Assumes exactly five prefabs; fewer throws, extras are ignored.
-        for (int cntr = 0; cntr < 5; cntr++)
+        for (int cntr = 0; cntr < GameConstants.TotalStadiums; cntr++)
         {
 			// Prefab names must be numbers starting at 1, e.g. "3" maps to arena 2; a non-numeric
 			// name throws FormatException.
@@ -261,7 +261,7 @@ public class StadiumSelectionController : MonoBehaviour
         NormalRewardVideoAdController.Instance.NormalVideoRewardCompleted();
 
         // Reward the user for watching the ad to completion.
-        scoreReward = 150;
+        scoreReward = GameConstants.NormalRewardForVideoAd;
         StartCoroutine(ScoreAwarded());
 
     }
@@ -269,14 +269,14 @@ public class StadiumSelectionController : MonoBehaviour
     IEnumerator ScoreAwarded()
     {
         Text scoreLabelText = StadiumSelectionScreenHumanPlayerScoreLabel.GetComponent<Text>();
-        int score = (int)GameData.Instance.HumanPlayerScore;
+        int score = GameData.Instance.HumanPlayerScore;
         // Saves the full total first; the loop below only animates the label.
         GameData.Instance.Save(GameData.Instance.HumanPlayerScore + scoreReward);
 
         int cnter;
         // Counts up 2 per frame, e.g. 150 points take 75 frames; the last line shows the exact
         // total even for odd rewards.
-        for (cnter = 0; cnter < scoreReward; cnter = cnter + 2)
+        for (cnter = 0; cnter < scoreReward; cnter = cnter + GameConstants.RewardScoreRenderIncrement)
         {
             scoreLabelText.text = (score + cnter).ToString();
             yield return 0;
@@ -305,7 +305,7 @@ public class StadiumSelectionController : MonoBehaviour
     /// </summary>
     public void OnDisable()
 	{		
-		for (int cntr = 0; cntr < 5; cntr++)
+		for (int cntr = 0; cntr < GameConstants.TotalStadiums; cntr++)
 		{
 			Destroy (loadedStadiums [cntr].gameObject);
 		}

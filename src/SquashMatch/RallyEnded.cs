@@ -190,7 +190,7 @@ namespace SquashMatch
         {
             // With the >= test the wait runs slightly past 2.5 s and ends on the first frame after
             // it.
-            float timer = (float)(2.5);
+            float timer = GameConstants.TimeToRestartRally;
             while (timer >= 0)
             {
                 yield return 0;
@@ -206,7 +206,7 @@ namespace SquashMatch
 
         private System.Collections.IEnumerator WaitToPlayNextScore()
         {
-            float timer = 0.5f;
+            float timer = GameConstants.TimeGapForScorePlay;
             while (timer >= 0)
             {
                 yield return 0;
@@ -219,7 +219,7 @@ namespace SquashMatch
 
         private System.Collections.IEnumerator WaitToPlayWinAudio()
         {
-            float timer = 0.5f;
+            float timer = GameConstants.TimeGapForWinLoseAudioPlay;
             while (timer >= 0)
             {
                 yield return 0;

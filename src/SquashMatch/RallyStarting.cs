@@ -123,7 +123,7 @@ namespace SquashMatch {
 		/// wait.
 		/// </summary>
 		private IEnumerator WaitToPlayServeAudio() {
-			float timer = 0.5f;
+			float timer = GameConstants.TimeGapForServeAudioPlay;
 			while (timer >= 0) {
 				yield return 0;
 				timer -= Time.deltaTime;

@@ -68,13 +68,13 @@ namespace SquashUtils
             Vector3 Vdrop = new Vector3(VFBall.x, 0.0f, VFBall.z);
             // The ray runs 220 units along the horizontal direction from the current position.
             // That is meant to reach a wall from anywhere on the court.
-            Vector3 FPos2 = FPos + (Vdrop.normalized * 220.0f);
+            Vector3 FPos2 = FPos + (Vdrop.normalized * GameConstants.PredictorRayLength);
 
             // Layer mask with only bit 13 set, so the cast sees only objects on layer 13.
-            int sum = 8192; // 1 << 13
+            int wallLayerMask = 8192; // 1 << 13
 
             RaycastHit hit;
-            Physics.Linecast(FPos, FPos2, out hit, sum);
+            Physics.Linecast(FPos, FPos2, out hit, wallLayerMask);
 
             FindVelocityAfterWallBounce(ref VFBall, ref FPos, ref tFFrontWall, ref tF1, ref anticipatedWallHits, hit);
         }
@@ -96,14 +96,14 @@ namespace SquashUtils
             float x_range_to_back = FinalLandingPos.x - x_float_back;
             // After the bounce, horizontal speed is the pre-bounce speed scaled by 0.6, so t2 =
             // range_back / (0.6 * vx). Example: 0.667 * t1 / (1.333 * 0.6) = 0.833 * t1.
-            float t2 = x_range_to_back * t1 / (x_range_to_front * 0.6f);
+            float t2 = x_range_to_back * t1 / (x_range_to_front * GameConstants.Bounce_Damping);
 
             float startHeight = HitPos.y;
-            float gT2 = 9.81f * t2;
+            float gT2 = GameConstants.G * t2;
             float rangeRatio = x_range_to_back / x_range_to_front;
             // This solves for the height at t1 that joins the outgoing and returning parabolas
             // under gravity 9.81.
-            float heightAt_t1 = (gT2 * t2 + gT2 * t1 * 0.6f + 2.0f * startHeight * rangeRatio) / (2.0f * (rangeRatio + 1.0f));
+            float heightAt_t1 = (gT2 * t2 + gT2 * t1 * GameConstants.Bounce_Damping + 2.0f * startHeight * rangeRatio) / (2.0f * (rangeRatio + 1.0f));
 
             // vz is chosen so that z reaches exactly 0 at t1.
             float zrange_to_back = -HitPos.z;
@@ -111,14 +111,14 @@ namespace SquashUtils
             float vz = zrange_to_back / t1;
             float heightGain = heightAt_t1 - HitPos.y;
             // This comes from y(t1) = y0 + vy * t1 - g * t1² / 2 = heightAt_t1, solved for vy.
-            float vy = (2.0f * heightGain + 9.81f * t1 * t1) / (2.0f * t1);
+            float vy = (2.0f * heightGain + GameConstants.G * t1 * t1) / (2.0f * t1);
             Vector3 velocity = Vector3.zero;
             velocity.Set(vx, vy, vz);
 
             // If the ball would meet z = 0 below 0.9133, t1 is scaled by a random factor from
             // FrontWallLowHitTimeCorrection and solved again. This repeats until the height is at
             // least 0.9133.
-            if (heightAt_t1 < 0.9133f) // hitting low - velocity readjustment to increase point height is needed
+            if (heightAt_t1 < GameConstants.FrontWallLowHitHeightCorrectionThreshold) // hitting low - velocity readjustment to increase point height is needed
             {
                 velocity = DetermineHitVelocity_For_StraightFrontWallHit(HitPos, t1 * UnityEngine.Random.Range(GameConstants.FrontWallLowHitTimeCorrection[0], GameConstants.FrontWallLowHitTimeCorrection[1]), FinalLandingPos);
                 return velocity;
@@ -126,7 +126,7 @@ namespace SquashUtils
             // Above 3.64, t1 is rescaled by a random factor from FrontWallHighHitTimeCorrection.
             // The recursion runs only when the scaled time is positive; otherwise the first result
             // is kept.
-            if (heightAt_t1 > 3.64f) // need to hit high - velocity readjustment to reduce point height from being very high is needed
+            if (heightAt_t1 > GameConstants.FrontWallHighHitHeightCorrectionThreshold) // need to hit high - velocity readjustment to reduce point height from being very high is needed
             {
                 var t1AdjustFactor = t1 * UnityEngine.Random.Range(GameConstants.FrontWallHighHitTimeCorrection[0], GameConstants.FrontWallHighHitTimeCorrection[1]);
                 if (t1AdjustFactor > 0.0f)
@@ -160,28 +160,28 @@ namespace SquashUtils
 
                 // The -0.6 flips the sign of the negative range -HitPos.x, so the time comes out
                 // positive. The factor 0.6 is the same speed loss per bounce.
-                float t2 = dHitPos_side_floor_range * t1 / (dHitPos_front_floor_range * -0.6f);
+                float t2 = dHitPos_side_floor_range * t1 / (dHitPos_front_floor_range * -GameConstants.Bounce_Damping);
                 // t3 is the leg after the second bounce and is slowed again by 0.6.
-                float t3 = dbounce_side_floor_range * t2 / (dHitPos_side_floor_range * 0.6f);
+                float t3 = dbounce_side_floor_range * t2 / (dHitPos_side_floor_range * GameConstants.Bounce_Damping);
 
                 float startHeight = HitPos.y;
                 float rangeTerm = 2.0f * (dHitPos_front_floor_range - dHitPos_side_floor_range);
                 float sideRatio = dbounce_side_floor_range / dHitPos_side_floor_range;
-                float gT3 = 9.81f * t3;
-                float gT2 = 9.81f * t2;
-                float heightAt_t1 = ((gT3 * t3 + gT2 * t3 * 0.6f) * dHitPos_front_floor_range
-                                     + (gT2 * t2 * dHitPos_front_floor_range + gT2 * 0.6f * t1 * dHitPos_front_floor_range - 2.0f * startHeight * dHitPos_side_floor_range) * (sideRatio + 1.0f))
+                float gT3 = GameConstants.G * t3;
+                float gT2 = GameConstants.G * t2;
+                float heightAt_t1 = ((gT3 * t3 + gT2 * t3 * GameConstants.Bounce_Damping) * dHitPos_front_floor_range
+                                     + (gT2 * t2 * dHitPos_front_floor_range + gT2 * GameConstants.Bounce_Damping * t1 * dHitPos_front_floor_range - 2.0f * startHeight * dHitPos_side_floor_range) * (sideRatio + 1.0f))
                                     / (rangeTerm - 2.0f * sideRatio * dHitPos_side_floor_range);
 
                 // The boast is used only when its height at t1 is below 2.13. A higher result is
                 // replaced by the straight front-wall solution.
-                if (heightAt_t1 < 2.13f)
+                if (heightAt_t1 < GameConstants.MaxSideWallBoastHitHeight)
                 {
                     float dHitPos_side_range = x_sideWall_intersection - HitPos.z;
                     float vx = dHitPos_front_floor_range / t1;
                     float vz = dHitPos_side_range / t1;
                     float heightGain = heightAt_t1 - HitPos.y;
-                    float vy = (2.0f * heightGain + 9.81f * t1 * t1) / (2.0f * t1);
+                    float vy = (2.0f * heightGain + GameConstants.G * t1 * t1) / (2.0f * t1);
                     Vector3 velocity = Vector3.zero;
                     velocity.Set(vx, vy, vz);
                     return velocity;
@@ -196,9 +196,9 @@ namespace SquashUtils
         // calculates for Player 2 target landing points on court ... i.e. z &lt; 0
         public static Vector3 DetermineHitVelocity_For_SideWall2BoastHit(Vector3 HitPos, float t1, Vector3 FinalLandingPos)
         {
-            float temp1 = HitPos.x * FinalLandingPos.z, temp2 = 6.4020f * FinalLandingPos.z;
+            float temp1 = HitPos.x * FinalLandingPos.z, temp2 = GameConstants.CourtWidth * FinalLandingPos.z;
             // 12.804 is twice 6.4020, so the landing point is reflected in the plane at 6.4020.
-            float temp3 = FinalLandingPos.x * HitPos.z, temp4 = 6.4020f * HitPos.z, temp5 = (12.804f - HitPos.x - FinalLandingPos.x);
+            float temp3 = FinalLandingPos.x * HitPos.z, temp4 = GameConstants.CourtWidth * HitPos.z, temp5 = (2 * GameConstants.CourtWidth - HitPos.x - FinalLandingPos.x);
             float x_sideWall_intersection = (temp1 - temp2 - temp3 + temp4) / (temp5);
 
             // The intersection must lie between HitPos.z and 0. Otherwise this falls back to the
@@ -206,34 +206,34 @@ namespace SquashUtils
             if (x_sideWall_intersection < 0.0f && x_sideWall_intersection > HitPos.z)
             {
                 // side wall hit point
-                float dHitPos_front_floor_range = 6.4020f - HitPos.x;
+                float dHitPos_front_floor_range = GameConstants.CourtWidth - HitPos.x;
                 float dHitPos_side_floor_range = x_sideWall_intersection - HitPos.z;
                 float messedUp = -(dHitPos_front_floor_range * FinalLandingPos.z) / dHitPos_side_floor_range ;
                 float z_sideWall_intersection = messedUp + FinalLandingPos.x;
 
 
-                float dbounce_side_floor_range = z_sideWall_intersection - 6.4020f;
+                float dbounce_side_floor_range = z_sideWall_intersection - GameConstants.CourtWidth;
                 float dbounce_front_floor_range = FinalLandingPos.x - z_sideWall_intersection;
 
-                float t2 = dbounce_side_floor_range * t1 / (dHitPos_front_floor_range * -0.6f);
-                float t3 = dbounce_front_floor_range * t2 / (dbounce_side_floor_range * 0.6f);
+                float t2 = dbounce_side_floor_range * t1 / (dHitPos_front_floor_range * -GameConstants.Bounce_Damping);
+                float t3 = dbounce_front_floor_range * t2 / (dbounce_side_floor_range * GameConstants.Bounce_Damping);
 
                 float startHeight = HitPos.y;
                 float rangeTerm = 2.0f * (dHitPos_front_floor_range - dbounce_side_floor_range);
                 float bounceRatio = dbounce_front_floor_range / dbounce_side_floor_range;
-                float gT3 = 9.81f * t3;
-                float gT2 = 9.81f * t2;
-                float heightAt_t1 = ((gT3 * t3 + gT2 * t3 * 0.6f) * dHitPos_front_floor_range
-                                     + (gT2 * t2 * dHitPos_front_floor_range + gT2 * 0.6f * t1 * dHitPos_front_floor_range - 2.0f * startHeight * dbounce_side_floor_range) * (bounceRatio + 1.0f))
+                float gT3 = GameConstants.G * t3;
+                float gT2 = GameConstants.G * t2;
+                float heightAt_t1 = ((gT3 * t3 + gT2 * t3 * GameConstants.Bounce_Damping) * dHitPos_front_floor_range
+                                     + (gT2 * t2 * dHitPos_front_floor_range + gT2 * GameConstants.Bounce_Damping * t1 * dHitPos_front_floor_range - 2.0f * startHeight * dbounce_side_floor_range) * (bounceRatio + 1.0f))
                                     / (rangeTerm - 2.0f * bounceRatio * dbounce_side_floor_range);
 
                 // This uses the same 2.13 height limit as the side-wall-1 boast.
-                if (heightAt_t1 < 2.13f)
+                if (heightAt_t1 < GameConstants.MaxSideWallBoastHitHeight)
                 {
                     float vx = dHitPos_front_floor_range / t1;
                     float vz = dHitPos_side_floor_range / t1;
                     float heightGain = heightAt_t1 - HitPos.y;
-                    float vy = (2.0f * heightGain + 9.81f * t1 * t1) / (2.0f * t1);
+                    float vy = (2.0f * heightGain + GameConstants.G * t1 * t1) / (2.0f * t1);
                     Vector3 velocity = Vector3.zero;
                     velocity.Set(vx, vy, vz);
                     return velocity;
@@ -254,7 +254,7 @@ namespace SquashUtils
             // point mirrored across the side wall.
             float x_floor_back = (a - b) / (HitPos.z + FinalLandingPos.z);
 
-            if (x_floor_back > 0.0f && x_floor_back < 6.4020f)
+            if (x_floor_back > 0.0f && x_floor_back < GameConstants.CourtWidth)
             {
                 // front wall bounce point
                 float dHitPos_floor_front = x_floor_back - HitPos.x;
@@ -263,28 +263,28 @@ namespace SquashUtils
                 float dbounce_floor_front = FinalLandingPos.x;
 
 
-                float t2 = dbounce_floor_side * t1 / (dHitPos_floor_front * 0.6f);
+                float t2 = dbounce_floor_side * t1 / (dHitPos_floor_front * GameConstants.Bounce_Damping);
                 // The -0.6 flips the sign of the negative side range -x_floor_back. This keeps t3
                 // positive.
-                float t3 = dbounce_floor_front * t2 / (dbounce_floor_side * -0.6f);
+                float t3 = dbounce_floor_front * t2 / (dbounce_floor_side * -GameConstants.Bounce_Damping);
 
                 float startHeight = HitPos.y;
                 float bounceRatio = 1.0f - dbounce_floor_front / dbounce_floor_side;
                 float rangeTerm = 2.0f * (dHitPos_floor_front + dbounce_floor_side);
-                float gT3Front = 9.81f * t3 * dHitPos_floor_front;
-                float gT2Front = 9.81f * t2 * dHitPos_floor_front;
-                float heightAt_t1 = (gT3Front * t3 + gT3Front * t2 * 0.6f + gT2Front * bounceRatio * t2 + gT2Front * bounceRatio * 0.6f * t1 + bounceRatio * 2.0f * startHeight * dbounce_floor_side)
+                float gT3Front = GameConstants.G * t3 * dHitPos_floor_front;
+                float gT2Front = GameConstants.G * t2 * dHitPos_floor_front;
+                float heightAt_t1 = (gT3Front * t3 + gT3Front * t2 * GameConstants.Bounce_Damping + gT2Front * bounceRatio * t2 + gT2Front * bounceRatio * GameConstants.Bounce_Damping * t1 + bounceRatio * 2.0f * startHeight * dbounce_floor_side)
                                     / (rangeTerm * bounceRatio + 2.0f * (1.0f - bounceRatio) * dHitPos_floor_front);
 
                 // This route allows a higher contact than a boast does, up to 3.57, before falling
                 // back to the straight shot.
-                if (heightAt_t1 < 3.57f)
+                if (heightAt_t1 < GameConstants.MaxIndirectHitHeight)
                 {
                     float zrange = -HitPos.z;
                     float vx = dHitPos_floor_front / t1;
                     float vz = zrange / t1;
                     float heightGain = heightAt_t1 - HitPos.y;
-                    float vy = (2.0f * heightGain + 9.81f * t1 * t1) / (2.0f * t1);
+                    float vy = (2.0f * heightGain + GameConstants.G * t1 * t1) / (2.0f * t1);
                     Vector3 velocity = Vector3.zero;
                     velocity.Set(vx, vy, vz);
                     return velocity;
@@ -301,39 +301,39 @@ namespace SquashUtils
         // calculates for Player 2 target landing points on court ... i.e. z &lt; 0
         public static Vector3 DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall2(Vector3 HitPos, float t1, Vector3 FinalLandingPos)
         {
-            float temp1 = HitPos.x * FinalLandingPos.z, temp2 = FinalLandingPos.x * HitPos.z, temp3 = HitPos.z * 6.4020f, temp4 = HitPos.z + FinalLandingPos.z;
+            float temp1 = HitPos.x * FinalLandingPos.z, temp2 = FinalLandingPos.x * HitPos.z, temp3 = HitPos.z * GameConstants.CourtWidth, temp4 = HitPos.z + FinalLandingPos.z;
             // The 2 * HitPos.z * 6.4020 term shifts the reflection to the plane at 6.4020 instead
             // of 0.
             float x_floor_back = (temp1 - temp2 + 2.0f * temp3) / (temp4);
 
-            if (x_floor_back > 0.0f && x_floor_back < 6.4020f)
+            if (x_floor_back > 0.0f && x_floor_back < GameConstants.CourtWidth)
             { 
 
                 float dHitPos_floor_front = x_floor_back - HitPos.x;
-                float dbounce_floor_front = FinalLandingPos.x - 6.4020f;
+                float dbounce_floor_front = FinalLandingPos.x - GameConstants.CourtWidth;
                 float messedUp = (HitPos.z * dbounce_floor_front) / dHitPos_floor_front;
                 float dHitPos_floor_side = messedUp + FinalLandingPos.z;
 
 
-                float dbounce_floor_side = 6.4020f - x_floor_back;
-                float t2 = dbounce_floor_side * t1 / (dHitPos_floor_front * 0.6f);
-                float t3 = dbounce_floor_front * t2 / (dbounce_floor_side * -0.6f);
+                float dbounce_floor_side = GameConstants.CourtWidth - x_floor_back;
+                float t2 = dbounce_floor_side * t1 / (dHitPos_floor_front * GameConstants.Bounce_Damping);
+                float t3 = dbounce_floor_front * t2 / (dbounce_floor_side * -GameConstants.Bounce_Damping);
 
                 float startHeight = HitPos.y;
                 float bounceRatio = 1.0f - dbounce_floor_front / dbounce_floor_side;
                 float rangeTerm = 2.0f * (dHitPos_floor_front + dbounce_floor_side);
-                float gT3Front = 9.81f * t3 * dHitPos_floor_front;
-                float gT2Front = 9.81f * t2 * dHitPos_floor_front;
-                float heightAt_t1 = (gT3Front * t3 + gT3Front * t2 * 0.6f + gT2Front * bounceRatio * t2 + gT2Front * bounceRatio * 0.6f * t1 + bounceRatio * 2.0f * startHeight * dbounce_floor_side)
+                float gT3Front = GameConstants.G * t3 * dHitPos_floor_front;
+                float gT2Front = GameConstants.G * t2 * dHitPos_floor_front;
+                float heightAt_t1 = (gT3Front * t3 + gT3Front * t2 * GameConstants.Bounce_Damping + gT2Front * bounceRatio * t2 + gT2Front * bounceRatio * GameConstants.Bounce_Damping * t1 + bounceRatio * 2.0f * startHeight * dbounce_floor_side)
                                     / (rangeTerm * bounceRatio + 2.0f * (1.0f - bounceRatio) * dHitPos_floor_front);
 
-                if (heightAt_t1 < 3.57f)
+                if (heightAt_t1 < GameConstants.MaxIndirectHitHeight)
                 {
                     float zrange = -HitPos.z;
                     float vx = dHitPos_floor_front / t1;
                     float vz = zrange / t1;
                     float heightGain = heightAt_t1 - HitPos.y;
-                    float vy = (2.0f * heightGain + 9.81f * t1 * t1) / (2.0f * t1);
+                    float vy = (2.0f * heightGain + GameConstants.G * t1 * t1) / (2.0f * t1);
                     Vector3 velocity = Vector3.zero;
                     velocity.Set(vx, vy, vz);
                     return velocity;
@@ -354,15 +354,14 @@ namespace SquashUtils
             // also stays in the half of that rectangle with the larger y.
             Vector3 target = PhysicUtils.GetRandomLandingPos(new Rect()
             {
-                xMin = opponentRect.xMin + 1.0f,
-                xMax = opponentRect.xMax - 1.0f,
-                yMin = (opponentRect.yMin + opponentRect.yMax) / 2.0f + 1.0f,
-                yMax = opponentRect.yMax - 1.0f
+                xMin = opponentRect.xMin + GameConstants.ServeTargetRectThreshold,
+                xMax = opponentRect.xMax - GameConstants.ServeTargetRectThreshold,
+                yMin = (opponentRect.yMin + opponentRect.yMax) / 2.0f + GameConstants.ServeTargetRectThreshold,
+                yMax = opponentRect.yMax - GameConstants.ServeTargetRectThreshold
             });
             // Serve power is set first and then turned into t1, the time to reach the front wall.
-            float t1 = PhysicUtils.AdjustHitPowerForServe(0.5f);
-            Vector3 result = AIUtils.DetermineHitVelocity_For_StraightFrontWallHit(ballHitPos, t1, target);
-            return result;
+            float t1 = PhysicUtils.AdjustHitPowerForServe(GameConstants.TimeToHitFirstWallForServe);
+            return AIUtils.DetermineHitVelocity_For_StraightFrontWallHit(ballHitPos, t1, target);
         }
 
         //========== Below helper functions used to drive Bot away from the path of moving oppoenet in Squash=======================================
@@ -377,7 +376,7 @@ namespace SquashUtils
             float[] rotationAngles = null;
 
             // determine whether probableCollisionPoint is located on the left or the right of the target point
-            if (probableCollisionPoint.x > 3.2010f) // >>> Opponent point is on the recever's right side
+            if (probableCollisionPoint.x > GameConstants.CourtCenterX) // >>> Opponent point is on the recever's right side
                 rotationAngles = new float[] { 135.0f, 225.0f, 315.0f, 45.0f, 270.0f, 90.0f };
             else // >>> Opponent point is on the recever's left side
                 rotationAngles = new float[] { 45.0f, 315.0f, 225.0f, 135.0f, 270.0f, 90.0f };
@@ -389,7 +388,7 @@ namespace SquashUtils
             Vector2 v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             float t_ = 0.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -399,7 +398,7 @@ namespace SquashUtils
             avoidancePoint = playerPos + tmp.normalized * 2.0f;
             v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -409,7 +408,7 @@ namespace SquashUtils
             avoidancePoint = playerPos + tmp.normalized * 2.0f;
             v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -419,7 +418,7 @@ namespace SquashUtils
             avoidancePoint = playerPos + tmp.normalized * 2.0f;
             v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -429,7 +428,7 @@ namespace SquashUtils
             avoidancePoint = playerPos + tmp.normalized * 2.0f;
             v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -439,7 +438,7 @@ namespace SquashUtils
             avoidancePoint = playerPos + tmp.normalized * 2.0f;
             v2_tmp = (avoidancePoint - playerPos).normalized * 2.0f;
             if (GameConstants.CourtRect.Contains(avoidancePoint) &&
-                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, 1.0f, ref t_))
+                !GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v2_tmp, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 return avoidancePoint;
             }
@@ -464,9 +463,9 @@ namespace SquashUtils
 
             playerController.GetOpponentInfo(ref c, ref c_old, ref v1);
 
-            if ((Ptemp.y > c_old.y) && (Mathf.Abs(Ptemp.y - c_old.y) < 3.0f) && (Mathf.Abs(Ptemp.x - c_old.x) < 3.0f))
+            if ((Ptemp.y > c_old.y) && (Mathf.Abs(Ptemp.y - c_old.y) < GameConstants.SafeZDistance) && (Mathf.Abs(Ptemp.x - c_old.x) < GameConstants.SafeXDistance))
             {
-                if (c_old.x > 3.2010f)
+                if (c_old.x > GameConstants.CourtCenterX)
                 {
                     //run to a side(left side in this case) to let the ball coming from the other side pass by
                     int s = UnityEngine.Random.Range(0, 2);
@@ -519,7 +518,7 @@ namespace SquashUtils
 
             // The player is treated as standing still, and a contact radius of 0.6 is used.
             bool collisionDetected =
-                GeomUtils.TestMovingCircleCircle(pTemp, pOpponentTemp, Vector2.zero, refVelocity, 0.6f, ref t);
+                GeomUtils.TestMovingCircleCircle(pTemp, pOpponentTemp, Vector2.zero, refVelocity, GameConstants.ActualPlayerBaseBoundingCircleRadius, ref t);
 
             if (collisionDetected)
             {
@@ -562,7 +561,7 @@ namespace SquashUtils
 
             float t = 0.0f;
 
-            bool collisionDetected = GeomUtils.TestMovingCircleCircle(pTemp, pOpponentTemp, Vector2.zero, refVelocity, 0.6f, ref t);
+            bool collisionDetected = GeomUtils.TestMovingCircleCircle(pTemp, pOpponentTemp, Vector2.zero, refVelocity, GameConstants.ActualPlayerBaseBoundingCircleRadius, ref t);
 
             if (collisionDetected)
             {
@@ -572,7 +571,7 @@ namespace SquashUtils
                 {
                     // This reuses t. From here on, t refers to contact at the run target rather
                     // than at the current position.
-                    if (GeomUtils.TestMovingCircleCircle(runTarget, pOpponentTemp, Vector2.zero, refVelocity, 0.6f, ref t))
+                    if (GeomUtils.TestMovingCircleCircle(runTarget, pOpponentTemp, Vector2.zero, refVelocity, GameConstants.ActualPlayerBaseBoundingCircleRadius, ref t))
                     {
                         if (t <= dt)
                         {
@@ -606,7 +605,7 @@ namespace SquashUtils
             float t_ = 0.0f;
 
             // This uses radius 1.0, which is wider than the 0.6 used for the standing check.
-            if (GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v0, v1, 1.0f, ref t_))
+            if (GeomUtils.TestMovingCircleCircle(playerPos, opponentPos, v0, v1, GameConstants.PlayerBaseBoundingCircleRadius, ref t_))
             {
                 // The target is moved to where the player would be at half the contact time. For
                 // example, t_ = 1 with v0 = (2, 0) stops 1 unit along x.
@@ -680,7 +679,7 @@ namespace SquashUtils
                 canPlayVolley,
                 ref desiredRunSpeed, ref timeToReach, ref pb_at_tIntercept, ref height_at_tIntercept, ref willPlayVolley);
 
-            suitableApproachDistance = 0.7f;
+            suitableApproachDistance = GameConstants.PlayerHitLength;
 
             // When no behaviour is given, the chase is DIRECT if the intercept has a larger z than
             // the player and INDIRECT otherwise.
@@ -742,13 +741,13 @@ namespace SquashUtils
                         // Each pose needs a different lead time before contact, and the backhand
                         // values differ from the forehand ones.
                         case 0:
-                            timeToMoveHandsToHit = interceptTime - 0.14f; 
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightForehand01; 
                             break;
                         case 1:
-                            timeToMoveHandsToHit = interceptTime - 0.125f;
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightForehand02;
                             break;
                         case 2:
-                            timeToMoveHandsToHit = interceptTime - 0.625f;
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightForehand03;
                             break;
                     }
                 }
@@ -757,13 +756,13 @@ namespace SquashUtils
                     switch (executeAStandingShotInPoseN)
                     {
                         case 0:
-                            timeToMoveHandsToHit = interceptTime - 0.22f; 
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightBackhand01; 
                             break;
                         case 1:
-                            timeToMoveHandsToHit = interceptTime - 0.083f;
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightBackhand02;
                             break;
                         case 2:
-                            timeToMoveHandsToHit = interceptTime - 0.5416f; 
+                            timeToMoveHandsToHit = interceptTime - GameConstants.T_StandingHitMediumHeightBackhand03; 
                             break;
                     }
                 }
@@ -779,23 +778,23 @@ namespace SquashUtils
                 if (hitForehand)  //forehand
                 {
                     if (!performFrontHook)
-                        timeToMoveHandsToHit = timeToReach - 0.375f;
+                        timeToMoveHandsToHit = timeToReach - GameConstants.T_MediumHeightForehand;
                     else
-                        timeToMoveHandsToHit = timeToReach - 0.18f;
+                        timeToMoveHandsToHit = timeToReach - GameConstants.T_FrontHookForehand;
                 }
                 else // backhand
                 {
                     if (!performFrontHook)
-                        timeToMoveHandsToHit = timeToReach - 0.33f;
+                        timeToMoveHandsToHit = timeToReach - GameConstants.T_MediumHeightBackhand;
                     else
                     {
                         // A backhand hook needs a 0.5 s lead. If there is not enough time, it
                         // drops back to a plain backhand with a 0.33 s lead.
-                        timeToMoveHandsToHit = timeToReach - 0.5f;
+                        timeToMoveHandsToHit = timeToReach - GameConstants.T_FrontHookBackhand;
 
                         if (timeToMoveHandsToHit < 0.0f)
                         {
-                            timeToMoveHandsToHit = timeToReach - 0.33f;
+                            timeToMoveHandsToHit = timeToReach - GameConstants.T_MediumHeightBackhand;
                             performFrontHook = false;
                         }
                     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using SquashGenerics;
 using SquashEvents;
+using AssemblyCSharp;
 
 namespace SquashUtils
 {
@@ -27,7 +28,7 @@ namespace SquashUtils
             float dFBottom1 = tempHitPos.y;
             // This is the positive root of y0 + vy * t - 9.81 * t² / 2 = 0. Example: vy 3 and
             // height 1 give (3 + 5.35) / 9.81 = 0.85 s.
-            float timeToFlight = (tempVelocity.y + Mathf.Sqrt(tempVelocity.y * tempVelocity.y + 2.0f * 9.81f * dFBottom1)) / 9.81f;
+            float timeToFlight = (tempVelocity.y + Mathf.Sqrt(tempVelocity.y * tempVelocity.y + 2.0f * GameConstants.G * dFBottom1)) / GameConstants.G;
 
             //============================================================================
 

@@ -36,15 +36,15 @@ namespace SquashUtils
 		{
 			Vector3 movement = Vector3.zero;
 			// Axis 1 feeds world Z and axis 0 feeds world X.
-			float moveHorizontal = joystick.virtualAxes [1];
-			float moveVertical = joystick.virtualAxes [0];
-			if ((moveVertical != 0) || (moveHorizontal != 0)) {
-				movement = new Vector3 (moveVertical, 0.0f, moveHorizontal);
+			float moveVertical = joystick.virtualAxes [1];
+			float moveHorizontal = joystick.virtualAxes [0];
+			if ((moveHorizontal != 0) || (moveVertical != 0)) {
+				movement = new Vector3 (moveHorizontal, 0.0f, moveVertical);
 				movement.Normalize ();
-				Vector2 magnitude_xy = new Vector2 (Mathf.Abs (moveVertical), Mathf.Abs (moveHorizontal));
+				Vector2 magnitude_xy = new Vector2 (Mathf.Abs (moveHorizontal), Mathf.Abs (moveVertical));
 				// After normalizing, speed is 3 times the larger axis deflection; e.g. axes (0.5,
 				// 0.2) give speed 1.5.
-				movement *= (3.0f * ((magnitude_xy.x > magnitude_xy.y) ? magnitude_xy.x : magnitude_xy.y));
+				movement *= (AssemblyCSharp.GameConstants.JoystickMaxThrust * ((magnitude_xy.x > magnitude_xy.y) ? magnitude_xy.x : magnitude_xy.y));
 			}
 			return movement;
 		}

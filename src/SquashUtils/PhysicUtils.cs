@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using AssemblyCSharp;
 
 namespace SquashUtils {
@@ -8,8 +7,7 @@ namespace SquashUtils {
 		public static Vector3 BounceFromPlane( Vector3 InitialVelocity, Vector3 FaceNormal )
 		{
 			// The ball keeps 60% of its speed after each bounce off a plane.
-			Vector3 dir = Vector3.Reflect( InitialVelocity*0.6f, FaceNormal );
-			return dir;
+			return Vector3.Reflect( InitialVelocity*GameConstants.Bounce_Damping, FaceNormal );
 		}
 
 		public static Vector3 CalculateFloorBouncePoint( Vector3 VFBall, Vector3 FPos )
@@ -17,7 +15,7 @@ namespace SquashUtils {
 			float h		=	FPos.y;
 			// Positive root of h + vy*t - g*t^2/2 = 0 with g = 9.81; e.g. h = 1.0, vy = 0 gives t
 			// ≈ 0.45 s.
-			float t	=	( VFBall.y + Mathf.Sqrt(VFBall.y * VFBall.y + 2.0f * 9.81f * h) ) / 9.81f;
+			float t	=	( VFBall.y + Mathf.Sqrt(VFBall.y * VFBall.y + 2.0f * GameConstants.G * h) ) / GameConstants.G;
 			float Tx	=	FPos.x + VFBall.x * t;
 			float Tz	=	FPos.z + VFBall.z * t;
 			
@@ -31,7 +29,7 @@ namespace SquashUtils {
 			float alpha = Mathf.Atan(d.x/(startPos.y));
 			Vector3 dir = Vector3.forward;
 			// 57.295776 converts radians to degrees for AngleAxis.
-			dir = Quaternion.AngleAxis((alpha * 57.295776f), Vector3.up) * dir;
+			dir = Quaternion.AngleAxis((alpha * GameConstants.RadiansToDegreesMultiplier), Vector3.up) * dir;
 			return dir;
 		}
 
@@ -40,7 +38,7 @@ namespace SquashUtils {
 		{
 			// The tilt runs from 18 degrees at height 0 to 5 degrees at height 1.6; higher
 			// intercepts go below 5 and can turn negative.
-			float angleOffsetY = 18.0f - (13.0f * (heightAtIntercept / 1.6f ));
+			float angleOffsetY = GameConstants.HumanPlayerMaxHitAngleY - ((GameConstants.HumanPlayerMaxHitAngleY - GameConstants.HumanPlayerMinHitAngleY) * (heightAtIntercept / GameConstants.MaxBallHitHeight ));
 			hitDir = Quaternion.AngleAxis(-angleOffsetY, Vector3.right) * hitDir;
 			return hitDir;
 		}
@@ -49,7 +47,7 @@ namespace SquashUtils {
 		public static Vector3 AdjustYServeHitDirection(Vector3 hitDir, float heightAtIntercept)
 		{
 			// The serve tilt falls from 20 degrees at height 0 to 0 at height 4.
-			float angleOffsetY = 20.0f - (20.0f * (heightAtIntercept / 4.0f ));
+			float angleOffsetY = GameConstants.HumanPlayerMaxServeHitAngleY - ((GameConstants.HumanPlayerMaxServeHitAngleY - GameConstants.HumanPlayerMinServeHitAngleY) * (heightAtIntercept / GameConstants.MaxBallServeHitHeight ));
 			hitDir = Quaternion.AngleAxis(-angleOffsetY, Vector3.right) * hitDir;
 			return hitDir;
 		}
@@ -88,7 +86,7 @@ namespace SquashUtils {
 
 		public static Vector3 GetRandomStandingPosition(Rect standingRect){
 			// The standing spot is kept 1 unit inside every edge of the rect.
-			return GetRandomLandingPos (new Rect (){ xMin = standingRect.xMin + 1.0f, xMax = standingRect.xMax - 1.0f, yMin = standingRect.yMin + 1.0f, yMax = standingRect.yMax - 1.0f});
+			return GetRandomLandingPos (new Rect (){ xMin = standingRect.xMin + GameConstants.NonServerStandingRectThreshold, xMax = standingRect.xMax - GameConstants.NonServerStandingRectThreshold, yMin = standingRect.yMin + GameConstants.NonServerStandingRectThreshold, yMax = standingRect.yMax - GameConstants.NonServerStandingRectThreshold});
 		}
 
 		public static void MovePlayerTo ( Rigidbody rigidbody, Vector2 newPosition)
@@ -96,9 +94,9 @@ namespace SquashUtils {
 			Vector2 currentPosition = new Vector2(rigidbody.position.x, rigidbody.position.z);
 			Vector2 desiredDirection = currentPosition - newPosition;
 			//--- Seek ---
-			Vector2 force = -100 * desiredDirection;
+			Vector2 force = -GameConstants.SpringConstant * desiredDirection;
 			//--- Damping force ---
-			float r = 2 * Mathf.Sqrt(rigidbody.mass*100);
+			float r = 2 * Mathf.Sqrt(rigidbody.mass*GameConstants.SpringConstant);
 			Vector2 velocity  = new Vector2(rigidbody.velocity.x, rigidbody.velocity.z);
 			Vector2 dampingForce = -r * velocity;
 
@@ -106,7 +104,7 @@ namespace SquashUtils {
 			rigidbody.AddForce(acceleration.x, 0.0f, acceleration.y);
 		}
 
-		public static void GetRunSpeedAndInterceptionPoint(Rigidbody rigidbody, Vector3 bounceLocation, float timeToFloorBounce, bool timetimeToFloorBounceIsTotal, float timeToLeaveLastWall, Vector3 futurePos, Vector3 futureVelocity, Vector3 ballVelocityAfterNextFloorBounce, bool canPlayVolley, ref float DesiredRunSpeed, ref float TimeToReach, ref Vector2 Pb_at_tIntercept, ref float height_at_tIntercept, ref bool willPlayVolley)
+		public static void GetRunSpeedAndInterceptionPoint(Rigidbody rigidbody, Vector3 bounceLocation, float timeToFloorBounce, bool timeToFloorBounceIsTotal, float timeToLeaveLastWall, Vector3 futurePos, Vector3 futureVelocity, Vector3 ballVelocityAfterNextFloorBounce, bool canPlayVolley, ref float DesiredRunSpeed, ref float TimeToReach, ref Vector2 Pb_at_tIntercept, ref float height_at_tIntercept, ref bool willPlayVolley)
 		{
 			// See if we can play volley, in that case we can take advantage of future bounces
 			// but just do it about two thirds of the times
@@ -114,7 +112,7 @@ namespace SquashUtils {
 			{
 				// Integer Random.Range(0,3) gives 0, 1 or 2; even results (0 and 2) allow a
 				// volley, about two thirds of the time.
-				int coinTossResult = Convert.ToInt32 (Mathf.Ceil (UnityEngine.Random.Range(0, 3)));
+				int coinTossResult = UnityEngine.Random.Range(0, 3);
 				if( coinTossResult%2 == 0 )
 					canPlayVolley = true;
 				else
@@ -124,7 +122,7 @@ namespace SquashUtils {
 			if( canPlayVolley )
 			{
 				float currentOnBoardTimeToBounce = 0.0f;
-				if(timetimeToFloorBounceIsTotal)
+				if(timeToFloorBounceIsTotal)
 					currentOnBoardTimeToBounce = timeToFloorBounce - timeToLeaveLastWall;
 				else
 					currentOnBoardTimeToBounce = timeToFloorBounce;
@@ -132,10 +130,10 @@ namespace SquashUtils {
 				Vector2 stageCoordinates = Vector2.zero; stageCoordinates.Set (rigidbody.position.x, rigidbody.position.z);
 				// Volleys are only tried when the ball is in flight for at least 0.45 s before it
 				// bounces.
-				if(	currentOnBoardTimeToBounce >= 0.45f )
+				if(	currentOnBoardTimeToBounce >= GameConstants.InAirTimeThresholdForVolleyHit )
 				{
-					float timeToMaxY = futureVelocity.y / 9.81f; // Y = Vsin(Theta)t - 0.5*g*t*t ; YDot = 0 => t = Sin(Theta)/g
-					float yMaxHeight = futurePos.y + futureVelocity.y*timeToMaxY - (0.5f*9.81f)*timeToMaxY*timeToMaxY ;
+					float timeToMaxY = futureVelocity.y / GameConstants.G; // Y = Vsin(Theta)t - 0.5*g*t*t ; YDot = 0 => t = Sin(Theta)/g
+					float yMaxHeight = futurePos.y + futureVelocity.y*timeToMaxY - (0.5f*GameConstants.G)*timeToMaxY*timeToMaxY ;
 					if( yMaxHeight > GameConstants.InAirHeightThresholdForVolleyHit[0] )
 					{
 						float tBall = 0.0f;
@@ -144,18 +142,18 @@ namespace SquashUtils {
 							// We can check between heights 
 							// If we are near Tin-Line height 0.45 we will wait for other bounce, 
 							// If we are near Front Court height 1.6 we will play volley right-away
-							float volleyTimeFor1_6f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*9.81f*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[0]) ))/9.81f;
-							float volleyTimeFor0_45f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*9.81f*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[1]) ))/9.81f;
+							float volleyTimeFor1_6f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*GameConstants.G*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[0]) ))/GameConstants.G;
+							float volleyTimeFor0_45f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*GameConstants.G*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[1]) ))/GameConstants.G;
 							tBall = UnityEngine.Random.Range( volleyTimeFor0_45f, volleyTimeFor1_6f );
 						}
 						else
 						{
 							// We are in-between, so play volley hit directly
-							float volleyTimeFor1_6f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*9.81f*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[0]) ))/9.81f;
+							float volleyTimeFor1_6f = (futureVelocity.y + Mathf.Sqrt( futureVelocity.y*futureVelocity.y + 2.0f*GameConstants.G*(futurePos.y - GameConstants.InAirHeightThresholdForVolleyHit[0]) ))/GameConstants.G;
 							tBall = volleyTimeFor1_6f;
 						}
 
-						if ( timetimeToFloorBounceIsTotal )
+						if ( timeToFloorBounceIsTotal )
 							TimeToReach = timeToLeaveLastWall + tBall;
 						else
 							TimeToReach = tBall;
@@ -163,7 +161,7 @@ namespace SquashUtils {
 						Pb_at_tIntercept.Set( futurePos.x + futureVelocity.x*tBall, futurePos.z + futureVelocity.z*tBall );
 						// A volley is kept only when the intercept Z is at or beyond -6.5928;
 						// otherwise the after-bounce intercept is used.
-						if( Pb_at_tIntercept.y > -6.5928f )
+						if( Pb_at_tIntercept.y > GameConstants.CourtCenterZ * GameConstants.ValidFrontWallDistancePercentage )
 						{
 							GetRunSpeedAndInterceptionPoint( rigidbody, bounceLocation, timeToFloorBounce, ballVelocityAfterNextFloorBounce, ref DesiredRunSpeed, ref TimeToReach, ref Pb_at_tIntercept, ref height_at_tIntercept );
 						}
@@ -171,7 +169,7 @@ namespace SquashUtils {
 						{
 							Vector2 dist = Pb_at_tIntercept - stageCoordinates;
 							DesiredRunSpeed = dist.magnitude / TimeToReach;
-							height_at_tIntercept = futurePos.y + futureVelocity.y*tBall - (0.5f*9.81f)*tBall*tBall ;
+							height_at_tIntercept = futurePos.y + futureVelocity.y*tBall - (0.5f*GameConstants.G)*tBall*tBall ;
 							willPlayVolley = true;
 						}
 					}
@@ -193,7 +191,7 @@ namespace SquashUtils {
 
 		private static void GetRunSpeedAndInterceptionPoint( Rigidbody rigidbody, Vector3 bounceLocation, float timeToFloorBounce, Vector3 ballVelocityAfterNextFloorBounce, ref float DesiredRunSpeed, ref float TimeToReach, ref Vector2 Pb_at_tIntercept, ref float height_at_tIntercept )
 		{
-			float timeToMaxY = ballVelocityAfterNextFloorBounce.y / 9.81f; // Y = Vsin(Theta)t - 0.5*g*t*t ; YDot = 0 => t = Sin(Theta)/g
+			float timeToMaxY = ballVelocityAfterNextFloorBounce.y / GameConstants.G; // Y = Vsin(Theta)t - 0.5*g*t*t ; YDot = 0 => t = Sin(Theta)/g
 
 			// The hit time falls at a random point between a quarter of the rise and the peak
 			// after the bounce.
@@ -214,7 +212,7 @@ namespace SquashUtils {
 				DesiredRunSpeed = magnitude2d.magnitude /  tTotal;
 				TimeToReach = tTotal;
 				Pb_at_tIntercept = Pb;
-				height_at_tIntercept = (ballVelocityAfterNextFloorBounce.y*tBall - 0.5f * 9.81f*tBall*tBall);
+				height_at_tIntercept = (ballVelocityAfterNextFloorBounce.y*tBall - 0.5f * GameConstants.G*tBall*tBall);
 			}
 			else
 			{
@@ -224,7 +222,7 @@ namespace SquashUtils {
 				AIUtils.LookAheadVelocity_BeforeFloorBounce(ref projectedBallVelocity, ref projectedBounceLocation, ref timeToFirstHardWall, ref timeToLeaveLastHardWall);
 				float tBall_y = projectedBounceLocation.y;
 
-				float tBall_x = (projectedBallVelocity.y + Mathf.Sqrt( projectedBallVelocity.y * projectedBallVelocity.y + 2.0f * 9.81f * tBall_y ) )/9.81f;
+				float tBall_x = (projectedBallVelocity.y + Mathf.Sqrt( projectedBallVelocity.y * projectedBallVelocity.y + 2.0f * GameConstants.G * tBall_y ) )/GameConstants.G;
 				tBall_x /= 2.0f;
 
 				TimeToReach = timeToFloorBounce + timeToLeaveLastHardWall + tBall_x;
@@ -233,7 +231,7 @@ namespace SquashUtils {
 			
 				Vector2 magnitude2d = Pb_at_tIntercept - Pp;
 				DesiredRunSpeed = magnitude2d.magnitude /  TimeToReach;
-				height_at_tIntercept = tBall_y + projectedBallVelocity.y*tBall_x - (0.5f * 9.81f)*tBall_x*tBall_x;
+				height_at_tIntercept = tBall_y + projectedBallVelocity.y*tBall_x - (0.5f * GameConstants.G)*tBall_x*tBall_x;
 			}
 		}
 
@@ -251,18 +249,18 @@ namespace SquashUtils {
 
 			// These terms treat 6.5 as a speed and 0.7 as the reach distance when building the
 			// quadratic.
-			float maxBallSpeed = 6.5f*6.5f;
+			float maxRunSpeedSquared = GameConstants.MaxPlayerRunSpeed*GameConstants.MaxPlayerRunSpeed;
 
 			// Reach from last position
-			float maxSpeedToInterceptTheBall = 0.7f*0.7f;
-			float maxBallReach = 6.5f*0.7f;
+			float hitLengthSquared = GameConstants.PlayerHitLength*GameConstants.PlayerHitLength;
+			float maxRunSpeedTimesHitLength = GameConstants.MaxPlayerRunSpeed*GameConstants.PlayerHitLength;
 
 			// Calculate A as a quardratic equation factor
-			float A = WW - maxBallSpeed;
+			float A = WW - maxRunSpeedSquared;
 			// Calculate B as a quardratic equation factor
-			float B = 2.0f * ( VW - maxBallReach );
+			float B = 2.0f * ( VW - maxRunSpeedTimesHitLength );
 			// Calculate C as a quardratic equation factor
-			float C =  VV - (maxSpeedToInterceptTheBall);
+			float C =  VV - (hitLengthSquared);
 
 			// Determine the discriminant: d = B^2 - 4*A*C
 			// Reference: http://www.mathsisfun.com/algebra/quadratic-equation.html
@@ -282,10 +280,10 @@ namespace SquashUtils {
 				if( t1 > 0.0f ){
 					if( t2 > 0.0f ){
 						// Calculate the largest value of k to get t
-						float maxK = Mathf.Sqrt ( ( 4.0f * WW * C - B2 ) / (4.0f*( VV - maxSpeedToInterceptTheBall )) );
+						float maxK = Mathf.Sqrt ( ( 4.0f * WW * C - B2 ) / (4.0f*( VV - hitLengthSquared )) );
 						float maxKSquare = maxK * maxK;
 
-						float interceptBound = 0.7f * maxK;
+						float interceptBound = GameConstants.PlayerHitLength * maxK;
 						float numer = 2.0f*( VW - interceptBound );
 
 						float t = -numer / ( 2.0f * ( WW - maxKSquare ) );
@@ -293,7 +291,7 @@ namespace SquashUtils {
 						if ( GameConstants.CourtRect.Contains( Pb ) ) {
 							// The target stops 0.7 short of the ball, toward the player, to leave
 							// reach for the racket.
-							Pb_at_tIntercept = Pb - V.normalized*0.7f;
+							Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
 						}
 					}
 					else
@@ -301,27 +299,27 @@ namespace SquashUtils {
 						// Positive value
 						Vector2 Pb = Pb0 + W*t1;
 						if ( GameConstants.CourtRect.Contains( Pb ) ) {
-							Pb_at_tIntercept = Pb - V.normalized*0.7f;
+							Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
 						}
 					}
 				}
 				else
 				{
 					if( t2 > 0.0f ){
-						float tb = (ballVelocityAfterNextFloorBounce.y / 9.81f);
+						float tb = (ballVelocityAfterNextFloorBounce.y / GameConstants.G);
 						// If the ball peaks after t2, the player waits and meets it at the peak.
 						if ( tb > t2 ) { 
 							Vector2 Pb = Pb0 + W*tb;
 							if ( GameConstants.CourtRect.Contains( Pb ) ) {
-								Pb_at_tIntercept = Pb - V.normalized*0.7f;
-								float maxHeightFront = ballVelocityAfterNextFloorBounce.y*tb - (0.5f * 9.81f)*tb*tb;
+								Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
+								float maxHeightFront = ballVelocityAfterNextFloorBounce.y*tb - (0.5f * GameConstants.G)*tb*tb;
 								Debug.Log("Two Roots : Interception possible at maximum ball height " + maxHeightFront  + " after floor bounce" );
 							}
 						}
 						else{
 							Vector2 Pb = Pb0 + W*t2;
 							if ( GameConstants.CourtRect.Contains( Pb ) ) {
-								Pb_at_tIntercept = Pb - V.normalized*0.7f;
+								Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
 							}
 						}
 					}
@@ -334,7 +332,7 @@ namespace SquashUtils {
 				if( t1 > 0.0f ){
 					Vector2 Pb = Pb0 + W*t1;
 					if ( GameConstants.CourtRect.Contains( Pb ) ) {
-						Pb_at_tIntercept = Pb - V.normalized*0.7f;
+						Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
 					}
 				}
 			}
