@@ -138,8 +138,8 @@ namespace Example
                 return;
             }
             PointerEventData data = new PointerEventData();
-            Vector2 centre = new Vector2(Screen.width / 8f, Screen.height * 3f / 16f);
-            float zone = Screen.width * 0.2f / 2f;
+            Vector2 centre = new Vector2(Screen.width * GameConstants.CenterXJoystickAnchor, Screen.height * GameConstants.CenterYJoystickAnchor);
+            float zone = Screen.width * GameConstants.JoystickFrameWidth / 2f;
             if (words[1] == "release")
             {
                 data.position = joystick.transform.position;

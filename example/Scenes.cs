@@ -312,7 +312,7 @@ namespace Example
             GameObject stick = Icon("Joystick", gamePad, true);
             Joystick joystick = stick.AddComponent<Joystick>();
             joystick.FrameImage = frame;
-            stick.transform.position = new Vector3(Screen.width / 8f, Screen.height * 3f / 16f, 0f);
+            stick.transform.position = new Vector3(Screen.width * GameConstants.CenterXJoystickAnchor, Screen.height * GameConstants.CenterYJoystickAnchor, 0f);
 
             // Pause menu, win/lose panel with the three star placeholders.
             GameObject pause = Panel("PauseMenu", null);

@@ -10,7 +10,7 @@ using Xunit;
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 3: dispatch while listeners change, nested raises, the master machine's init/enter order, and the
+    /// Dispatch while listeners change, nested raises, the master machine's init/enter order, and the
     /// fuzzy chase machine's trigger, transition and fallback rules.
     /// </summary>
     public class EventRouterAndStateMachineTests

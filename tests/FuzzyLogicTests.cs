@@ -7,7 +7,7 @@ using Xunit;
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 4: the bot's aim and shot-type modules on the worked examples of notes/ai.md §1.5.
+    /// The bot's aim and shot-type modules on worked examples.
     /// </summary>
     public class FuzzyLogicTests
     {
@@ -49,7 +49,7 @@ namespace Squash.Tests
 
         /// <summary>
         /// The inputs BotFuzzyTryToReturnTheBall.DoShotSelection gives each shot-type module: met at x 3.0, depth 3.0,
-        /// aimed at x 4.0, depth 7.0, with the energy under the shot-type key (M6).
+        /// aimed at x 4.0, depth 7.0, with the energy under the shot-type key.
         /// </summary>
         static double Desirability(BotSquashShotTypeSelectionModule module, double energy)
         {

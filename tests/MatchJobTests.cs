@@ -18,7 +18,7 @@ using Xunit;
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 9, jobs 7-14: the match as the example's GameScene and its commands play it.
+    /// The match as the example's GameScene and its commands play it.
     /// </summary>
     public class MatchJobTests : IDisposable
     {

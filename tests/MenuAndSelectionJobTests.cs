@@ -10,7 +10,7 @@ using Xunit;
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 9, jobs 1-6 and 15: the logo, the menus, the selection screens with their rewarded ads, the toss and the
+    /// The logo, the menus, the selection screens with their rewarded ads, the toss and the
     /// intro, and what is kept across runs, played with the example's commands on its scenes as a person would.
     /// </summary>
     public class MenuAndSelectionJobTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Squash.Tests
 {
     /// <summary>
-    /// Issue 7: point-a-rally scoring with the match point, the game-over awards and Buy on the selection screens
+    /// Point-a-rally scoring with the match point, the game-over awards and Buy on the selection screens
     /// (what is kept across runs and the rewarded-ad quota: MenuAndSelectionJobTests).
     /// </summary>
     public class ScoreAndSavedDataTests
