@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SquashGenerics;
 using UnityEngine;
+using AssemblyCSharp;
 
 namespace SquashBot
 {
@@ -61,7 +62,7 @@ namespace SquashBot
 
         IEnumerator Countdown()
         {
-            float timer = 0.6f;
+            float timer = GameConstants.TimeToHop;
             // Loops while timer >= 0, so the wait lasts slightly over 0.6 s, one extra frame at
             // most.
             while (timer >= 0)

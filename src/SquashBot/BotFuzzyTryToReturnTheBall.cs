@@ -78,11 +78,11 @@ namespace SquashBot
             bool f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
             if (f)
             {
-                x = UnityEngine.Random.Range(0f, 1f);
+                x = UnityEngine.Random.Range(0f, GameConstants.FinalLandingPosRadiusAdjust);
             }
             else
             {
-                x = -(UnityEngine.Random.Range(0f, 1f));
+                x = -(UnityEngine.Random.Range(0f, GameConstants.FinalLandingPosRadiusAdjust));
             }
             f = Convert.ToBoolean(UnityEngine.Random.Range(0, 2));
             if (f)
@@ -91,7 +91,7 @@ namespace SquashBot
             }
             else
             {
-                z = -(UnityEngine.Random.Range(0f, 1f));
+                z = -(UnityEngine.Random.Range(0f, GameConstants.FinalLandingPosRadiusAdjust));
             }
 
             UnityEngine.Vector2 p = new UnityEngine.Vector2(defuzzifiedDirectionX + x, defuzzifiedDirectionZ + z);
@@ -130,13 +130,13 @@ namespace SquashBot
             switch (index)
             {
                 case 0:
-                    defuzzifiedPower = 0.2f;
+                    defuzzifiedPower = GameConstants.TimeToHitFrontWallInCaseOfDirectHit;
 
                     // Scales power down near the front wall: at depth 4 the 0.2 base becomes
                     // 4/8*0.2 = 0.1; at depth 8 or more it stays 0.2.
-                    if (-playerController.KinematicRigidBody.position.z < 8)
+                    if (-playerController.KinematicRigidBody.position.z < GameConstants.TimeToHitFirstWallDecreaseThreshold)
                     {
-                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / 8 * defuzzifiedPower;
+                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / GameConstants.TimeToHitFirstWallDecreaseThreshold * defuzzifiedPower;
                     }
                     if (playerController.chaseInitializer.WillPlayVolley || playerController.chaseInitializer.ExecuteAStandingShot)
                     {
@@ -149,21 +149,21 @@ namespace SquashBot
                     ballReturnVelocity = AIUtils.DetermineHitVelocity_For_StraightFrontWallHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 1:
-                    defuzzifiedPower = 0.2f;
+                    defuzzifiedPower = GameConstants.TimeToHitSideWallInCaseOfBoastHit;
                     defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
                     ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall1BoastHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 2:
-                    defuzzifiedPower = 0.2f;
+                    defuzzifiedPower = GameConstants.TimeToHitSideWallInCaseOfBoastHit;
                     defuzzifiedPower = PhysicUtils.AdjustHitPowerForIndirectHit(defuzzifiedPower);
                     ballReturnVelocity = AIUtils.DetermineHitVelocity_For_SideWall2BoastHit(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 3:
-                    defuzzifiedPower = 0.3f;
+                    defuzzifiedPower = GameConstants.TimeToHitFrontWallInCaseOfInDirectHit;
 
-                    if (-playerController.KinematicRigidBody.position.z < 8)
+                    if (-playerController.KinematicRigidBody.position.z < GameConstants.TimeToHitFirstWallDecreaseThreshold)
                     {
-                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / 8 * defuzzifiedPower;
+                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / GameConstants.TimeToHitFirstWallDecreaseThreshold * defuzzifiedPower;
                     }
                     if (playerController.chaseInitializer.WillPlayVolley || playerController.chaseInitializer.ExecuteAStandingShot)
                     {
@@ -176,10 +176,10 @@ namespace SquashBot
                     ballReturnVelocity = AIUtils.DetermineHitVelocity_For_IndirectFrontWallHitViaSideWall1(ballInterceptionLocation, defuzzifiedPower, bounceLocation);
                     break;
                 case 4:
-                    defuzzifiedPower = 0.3f;
-                    if (-playerController.KinematicRigidBody.position.z < 8)
+                    defuzzifiedPower = GameConstants.TimeToHitFrontWallInCaseOfInDirectHit;
+                    if (-playerController.KinematicRigidBody.position.z < GameConstants.TimeToHitFirstWallDecreaseThreshold)
                     {
-                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / 8 * defuzzifiedPower;
+                        defuzzifiedPower = -playerController.KinematicRigidBody.position.z / GameConstants.TimeToHitFirstWallDecreaseThreshold * defuzzifiedPower;
                     }
                     if (playerController.chaseInitializer.WillPlayVolley || playerController.chaseInitializer.ExecuteAStandingShot)
                     {

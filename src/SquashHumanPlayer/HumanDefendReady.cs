@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using AssemblyCSharp;
 
 namespace SquashHumanPlayer
 {
@@ -66,7 +67,7 @@ namespace SquashHumanPlayer
 
         IEnumerator Countdown()
         {
-            float timer = 0.6f;
+            float timer = GameConstants.TimeToHop;
             while(timer >= 0)
             {
                 yield return 0;
