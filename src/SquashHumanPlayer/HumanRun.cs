@@ -16,9 +16,8 @@ namespace SquashHumanPlayer
          base(playerController, ballHitResponseController)
         {
             this.ID = HumanActions.RUN;
-            HumanPlayerController humanPlayerController = playerController as HumanPlayerController;
-            // joystick and animParamController come from the base, so the base constructor must
-            // have set them before this line.
+            // humanPlayerController, joystick and animParamController come from the base, so the
+            // base constructor must have set them before this line.
             joystickMoveController = new SquashUtils.JoystickMoveController(humanPlayerController, joystick, animParamController);
         }
 
