@@ -133,7 +133,7 @@ namespace SquashUtils {
 				if(	currentOnBoardTimeToBounce >= GameConstants.InAirTimeThresholdForVolleyHit )
 				{
 					float timeToMaxY = futureVelocity.y / GameConstants.G; // Y = Vsin(Theta)t - 0.5*g*t*t ; YDot = 0 => t = Sin(Theta)/g
-					float yMaxHeight = futurePos.y + futureVelocity.y*timeToMaxY - (0.5f*GameConstants.G)*timeToMaxY*timeToMaxY ;
+					float yMaxHeight = futurePos.y + futureVelocity.y*timeToMaxY - GameConstants.GBy2*timeToMaxY*timeToMaxY ;
 					if( yMaxHeight > GameConstants.InAirHeightThresholdForVolleyHit[0] )
 					{
 						float tBall = 0.0f;
@@ -169,7 +169,7 @@ namespace SquashUtils {
 						{
 							Vector2 dist = Pb_at_tIntercept - stageCoordinates;
 							DesiredRunSpeed = dist.magnitude / TimeToReach;
-							height_at_tIntercept = futurePos.y + futureVelocity.y*tBall - (0.5f*GameConstants.G)*tBall*tBall ;
+							height_at_tIntercept = futurePos.y + futureVelocity.y*tBall - GameConstants.GBy2*tBall*tBall ;
 							willPlayVolley = true;
 						}
 					}
@@ -212,7 +212,7 @@ namespace SquashUtils {
 				DesiredRunSpeed = magnitude2d.magnitude /  tTotal;
 				TimeToReach = tTotal;
 				Pb_at_tIntercept = Pb;
-				height_at_tIntercept = (ballVelocityAfterNextFloorBounce.y*tBall - 0.5f * GameConstants.G*tBall*tBall);
+				height_at_tIntercept = (ballVelocityAfterNextFloorBounce.y*tBall - GameConstants.GBy2*tBall*tBall);
 			}
 			else
 			{
@@ -231,7 +231,7 @@ namespace SquashUtils {
 			
 				Vector2 magnitude2d = Pb_at_tIntercept - Pp;
 				DesiredRunSpeed = magnitude2d.magnitude /  TimeToReach;
-				height_at_tIntercept = tBall_y + projectedBallVelocity.y*tBall_x - (0.5f * GameConstants.G)*tBall_x*tBall_x;
+				height_at_tIntercept = tBall_y + projectedBallVelocity.y*tBall_x - GameConstants.GBy2*tBall_x*tBall_x;
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace SquashUtils {
 							Vector2 Pb = Pb0 + W*tb;
 							if ( GameConstants.CourtRect.Contains( Pb ) ) {
 								Pb_at_tIntercept = Pb - V.normalized*GameConstants.PlayerHitLength;
-								float maxHeightFront = ballVelocityAfterNextFloorBounce.y*tb - (0.5f * GameConstants.G)*tb*tb;
+								float maxHeightFront = ballVelocityAfterNextFloorBounce.y*tb - GameConstants.GBy2*tb*tb;
 								Debug.Log("Two Roots : Interception possible at maximum ball height " + maxHeightFront  + " after floor bounce" );
 							}
 						}
